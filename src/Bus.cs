@@ -1,0 +1,13 @@
+/*
+ * Bus car type that only hands its setup to the base car.
+ */
+using Dralavel;
+using UnityEngine;
+
+public class Bus : BaseCar
+{
+  protected override void Awake()
+  {
+    base.Awake();
+  }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using Dralavel;
+
+public class CrashEffect : BaseEffect
+{
+    public override void PlayEffect<T>(T param)
+    {
+        var main = MyEffect.main;
+        var startSize = main.startSize;
+
+        var grad = (Gradient)(object)param;
+
+        main.startColor = new ParticleSystem.MinMaxGradient()
+        {
+            mode = ParticleSystemGradientMode.Gradient,
+            gradient = grad
+        };
+
+        this.Play();
+    }
+}

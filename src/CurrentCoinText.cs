@@ -1,0 +1,28 @@
+using UnityEngine;
+using Dralavel;
+
+public class CurrentCoinText : TextParts
+{
+    protected override void Awake()
+    {
+        base.Awake();
+
+        MoneyManager.Instance.onUpdateAmountAction += (long amount) =>
+        {
+            UpdateAmount(amount);
+        };
+    }
+
+    protected override void OnActivate()
+    {
+        base.OnActivate();
+
+        var current = MoneyManager.Instance.CurrentAmount;
+        UpdateText(current + string.Empty);
+    }
+
+    private void UpdateAmount(long current)
+    {
+        UpdateText(current + string.Empty);
+    }
+}

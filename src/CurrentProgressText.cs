@@ -1,0 +1,14 @@
+using UnityEngine;
+using Dralavel;
+
+public class CurrentProgressText : TextParts
+{
+    protected override void OnActivate()
+    {
+        base.OnActivate();
+
+        var rate = (StageManager.Instance as ThisStageManager).ProgressRate * 100f;
+        var min = Mathf.FloorToInt(rate);
+        UpdateText(min + LanguageTranslater.Loc("continue.completed"));
+    }
+}

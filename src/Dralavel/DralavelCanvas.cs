@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Dralavel
+{
+    public class DralavelCanvas : MonoBehaviour
+    {
+        
+    }
+}

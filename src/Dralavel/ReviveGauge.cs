@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Dralavel
+{
+    public class ReviveGauge : ImageParts 
+    {
+        public void InitFillAmount()
+        {
+            image.fillAmount = 1.0f;
+        }
+
+        public void UpdateFillAmount(float maxValue, float nowValue)
+        {
+            float nextAmount = nowValue / maxValue;
+            image.fillAmount = nextAmount;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Dralavel
+{
+    public class TitleTransfer : Transfer
+    {
+        public override void OnClick()
+        {
+            SingletonMonoBehaviour<GameManager>.Instance.Retry();
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class GameTransfer : Transfer, IPointerDownHandler
+{
+    #region ITapHandler implementation
+	public void OnPointerDown(PointerEventData data) {
+		OnDown();
+	}
+
+	void OnDown() {
+		Hutui.instance.OppoMoreGame.SetActive(false);
+		AdsManager.Instance.ShowBanner();
+		AdsManager.Instance.SucceedClockAds();
+		SingletonMonoBehaviour<GameManager>.Instance.StartGame();
+	}
+
+    #endregion
+}

@@ -1,0 +1,8 @@
+/*
+ * A MonoBehaviour with no fields or methods, so attaching it changes nothing.
+ */
+using UnityEngine;
+
+public class GravityController : MonoBehaviour
+{
+}

@@ -1,0 +1,36 @@
+/*
+ * An elevated side road whose pillars get the tree material when it wakes. On activation it swaps
+ * the given interval for a random 1–4 s spawn interval and sets a random speed rate between 2 and
+ * 2.5. It also puts decorated ground at the floor's end.
+ */
+using System;
+using UnityEngine;
+using Dralavel;
+
+public class Highway : SideRoad {
+    [SerializeField] private Transform pillerParent; // 橋脚の親要素
+
+    protected override void Awake() {
+        base.Awake();
+        UpdateState();
+    }
+
+    private void UpdateState() {
+        foreach (Transform v in pillerParent) {
+            var rendr = v.GetComponent<Renderer>();
+            var mat = rendr.sharedMaterial;
+            mat = EnvironmentManager.Instance.TreeMat;
+            v.GetComponent<Renderer>().sharedMaterial = mat;
+        }
+    }
+
+    public override void Activate(BaseFloor floor, Func<float> spawnInterval) {
+        // 生成間隔指定して発動
+        base.Activate(floor, () => { return UnityEngine.Random.Range(1f, 4f); });
+        // 速度ランダムで決定
+        UpdateSpeedRate(UnityEngine.Random.Range(2f, 2.5f));
+        // Uses SideType.MapObjGround, so trees are scattered around the floor's end point a frame
+        // later.
+        GroundManager.Instance.PutGround(floor, floor.EndPos, SideType.MapObjGround);
+    }
+}

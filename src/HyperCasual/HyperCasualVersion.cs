@@ -1,0 +1,89 @@
+/*
+ * Holds the package version and the supported Unity version range as constants, and compares
+ * dotted Unity version strings such as "2018.1.9f2" part by part.
+ */
+using System;
+using System.Text.RegularExpressions;
+
+namespace HyperCasual
+{
+    public class HyperCasualVersion
+    {
+        public const string Version = "1.4.15";
+        public const string MinUnityVersion = "2018.1";
+        public const string MaxUnityVersion = "2018.1.9f2";
+
+        /// <summary>
+        /// Returns a negative, zero or positive value like CompareTo, ordering the first argument
+        /// against the second, whichever is actually larger; parts are lower-cased so letter case
+        /// never matters.
+        /// </summary>
+        public static int CompareUnityVersions(string larger, string smaller)
+        {
+            string[] lFragment = larger.Split('.');
+            string[] sFragment = smaller.Split('.');
+
+            for (int i = 0; i < lFragment.Length; i++)
+            {
+                // When the first version still has parts after the second has run out, the first
+                // counts as larger, so "2018.1.1" against "2018.1" gives 1.
+                if (sFragment.Length <= i)
+                {
+                    return 1;
+                }
+
+                string l = lFragment[i].ToLower();
+                string s = sFragment[i].ToLower();
+
+                if (l != s)
+                {
+                    int lVal = 0;
+                    int sVal = 0;
+
+                    // Purely numeric parts compare as numbers, so "10" beats "9" where a string
+                    // compare would not.
+                    if (int.TryParse(l, out lVal) && int.TryParse(s, out sVal))
+                    {
+                        return lVal.CompareTo(sVal);
+                    }
+                    else
+                    {
+                        // A mixed part such as "9f2" splits into a leading number, a letter and a
+                        // trailing digit: "9f2" against "9b3" compares 9 with 9, then "f" with
+                        // "b", and returns a positive value.
+                        Regex reg = new Regex(@"(?<n1>[0-9].*?)(?<s>[a-z].*?)(?<n2>[0-9]?)");
+                        var l1 = reg.Match(l);
+                        var l2 = reg.Match(s);
+
+                        lVal = int.Parse(l1.Groups["n1"].Value);
+                        sVal = int.Parse(l2.Groups["n1"].Value);
+
+                        if (lVal != sVal)
+                        {
+                            return lVal.CompareTo(sVal);
+                        }
+
+                        l = l1.Groups["s"].Value;
+                        s = l2.Groups["s"].Value;
+
+                        if (l != s)
+                        {
+                            return l.CompareTo(s);
+                        }
+
+                        lVal = int.Parse(l1.Groups["n2"].Value);
+                        sVal = int.Parse(l2.Groups["n2"].Value);
+
+                        if (lVal != sVal)
+                        {
+                            return lVal.CompareTo(sVal);
+                        }
+                    }
+                }
+            }
+
+            // Every part of the first version matched, as in "2018.1" against "2018.1".
+            return 0;
+        }
+    }
+}

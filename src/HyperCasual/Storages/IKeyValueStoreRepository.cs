@@ -1,0 +1,10 @@
+/*
+ * Looks up a KeyValueStore by its string key.
+ */
+namespace HyperCasual.Storages
+{
+    public interface IKeyValueStoreRepository
+    {
+        KeyValueStore Get(string key);
+    }
+}

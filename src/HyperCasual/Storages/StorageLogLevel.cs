@@ -1,0 +1,7 @@
+namespace HyperCasual.Storages
+{
+    public static class StorageLogLevel
+    {
+        public static LogLevel LogLevel = LogLevel.Info;
+    }
+}

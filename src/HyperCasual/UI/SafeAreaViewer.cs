@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace HyperCasual.UI
+{
+    [ExecuteInEditMode]
+    public class SafeAreaViewer : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class IconParts : ImageParts, IPointerClickHandler {
+	[SerializeField] private bool vibrateOnTap = true;
+	#region ITapHandler implementation
+	public void OnPointerClick(PointerEventData data) {
+		OnClick();
+	}
+	#endregion
+
+	protected virtual void OnClick() {
+		if(vibrateOnTap) {
+		}
+	}
+
+}

@@ -1,0 +1,7 @@
+/*
+ * Delegate that returns an IJsonWrapper instance.
+ */
+namespace LitJson
+{
+    public delegate IJsonWrapper WrapperFactory();
+}

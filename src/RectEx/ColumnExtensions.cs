@@ -1,0 +1,34 @@
+/*
+ * Splits a rectangle into stacked pieces along its height. It transposes the rectangle with
+ * Invert, divides it with Row and transposes each piece back. Column therefore applies Row's
+ * count, weight and spacing rules to the height.
+ */
+using System.Linq;
+using UnityEngine;
+
+namespace RectEx
+{
+    public static class ColumnExtensions
+    {
+        private const float SPACE = 2f;
+
+        public static Rect[] Column(this Rect rect, int count, float space = SPACE)
+        {
+            rect = rect.Invert();
+            var rects = rect.Row(count, space);
+            return rects.Select(MiscellaniousExtensions.Invert).ToArray();
+        }
+
+        public static Rect[] Column(this Rect rect, float[] weights, float space = SPACE)
+        {
+            return rect.Column(weights, null, space);
+        }
+
+        public static Rect[] Column(this Rect rect, float[] weights, float[] widthes, float space = SPACE)
+        {
+            rect = rect.Invert();
+            var rects = rect.Row(weights, widthes, space);
+            return rects.Select(MiscellaniousExtensions.Invert).ToArray();
+        }
+    }
+}

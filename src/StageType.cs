@@ -1,0 +1,10 @@
+/*
+ * Serializable stage mode list, holding only Classic.
+ */
+using System;
+
+[Serializable]
+public enum StageType
+{
+    Classic,
+}
