@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Dralavel;
 
 public class GaugeParts : ImageParts {
 	[SerializeField] protected ImageParts fillArea;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Dralavel;
 using UnityEngine.EventSystems;
 
 public class IconParts : ImageParts, IPointerClickHandler {

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
+namespace Dralavel {
 [RequireComponent(typeof(Image))]
 public class ImageParts : uGUIParts {
 	protected Image image;
@@ -71,4 +72,5 @@ public class ImageParts : uGUIParts {
 		image.fillAmount = rate;
 	}
 	#endregion
+}
 }

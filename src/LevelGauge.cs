@@ -1,4 +1,5 @@
 using UnityEngine;
+using Dralavel;
 
 public class LevelGauge : ImageParts {
 	[SerializeField] GaugeBlock gaugeBlock;

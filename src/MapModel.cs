@@ -1,5 +1,6 @@
 using UnityEngine;
 
+namespace Dralavel {
 public class MapModel : MonoBehaviour {
 	[SerializeField] Vector3 size;
 	public Renderer[] MyRendererList { get; protected set; }
@@ -52,4 +53,5 @@ public class MapModel : MonoBehaviour {
 		block.SetTexture("_MainTex", newTex);
 		MyRendererList[0].SetPropertyBlock(block);
 	}
+}
 }

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Dralavel;
 using System.Collections;
 
 public class MapObject : MonoBehaviour {

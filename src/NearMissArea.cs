@@ -14,7 +14,7 @@ public class NearMissArea : MonoBehaviour
 
     private void OnTriggerEnter(Collider coll)
     {
-        if (coll.CompareTag("Obstacle") && playerProvider.MyState != PlayerProvider.State.GameOverI)
+        if (coll.CompareTag("Obstacle") && playerProvider.MyState != ActorState.State.Ignore)
         {
             var score =SingletonMonoBehaviour<LevelManager>.Instance.CurrentAddScore;
             var point = coll.transform.position;

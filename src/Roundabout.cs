@@ -50,7 +50,7 @@ public class Roundabout : BilliardsRoad
 
 		MoveWorldPos (nextStartTurnPos);
 		startTurnaroundPoint.transform.position = nextStartTurnPos;
-		startTurnaroundPoint.Activate (this);
+		startTurnaroundPoint.Activate (this, true);
 
 		nextStartTurnPos.z += radius;
 		centerFloor.transform.position = nextStartTurnPos;

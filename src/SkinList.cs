@@ -54,7 +54,7 @@ public class SkinList : MonoBehaviour
             newGroup.Prepare(tableList[i], OnSelect);
             groupList.Add(newGroup);
         }
-        scrollSnap.InitPages(tableCount);
+        scrollSnap.InitPages(tableCount, 1);
         scrollSnap.OnFinishSnap += OnFinishSnap;
         scrollSnap.OnStartDrag += OnStartDrag;
         currentGroupType = GroupType.Skin;

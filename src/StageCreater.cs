@@ -340,14 +340,14 @@ public class StageCreater : MonoBehaviour
     }
 
     /// <summary>
-    /// Every 0.5 s, while the player is Initialized or Operational, trims floors up to the player's
+    /// Every 0.5 s, while the player is Ignore (waiting after Init or a revive) or Operational, trims floors up to the player's
     /// current floor. The loop ends on its own once the player leaves those states.
     /// </summary>
     private IEnumerator RemoveNeedlessFloor()
     {
         WaitForSeconds duration = new WaitForSeconds(0.5f);
         while (this.playerProvider.MyState == ActorState.State.Operational
-           || this.playerProvider.MyState == ActorState.State.Initialized)
+           || this.playerProvider.MyState == ActorState.State.Ignore)
         {
             yield return duration;
             this.ThroughFloor(this.playerProvider.CurrentFloor.TotalFloorId);

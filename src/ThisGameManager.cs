@@ -3,6 +3,7 @@ using Dralavel;
 using HyperCasual.StageSystem;
 using UnityEngine;
 using HyperCasual;
+using IOUtility = HyperCasual.IOUtility;
 
 public class ThisGameManager : GameManager {
     [SerializeField]

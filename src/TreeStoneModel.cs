@@ -1,4 +1,5 @@
 using UnityEngine;
+using Dralavel;
 
 public class TreeStoneModel : MapModel {
     public override void Show() {

@@ -1,7 +1,7 @@
 /*
  * Water lane tile that sinks the player at most once per activation. OnActivate re-arms it by
  * enabling the water model's collision and clearing isSubmerged. The first hit sets the flag and,
- * unless the player is Animating, calls OnSubmerged, turns the collision off, stops camera
+ * unless the player is at the Goal, calls OnSubmerged, turns the collision off, stops camera
  * tracking and plays the splash effect and sound.
  */
 using UnityEngine;
@@ -48,11 +48,11 @@ public class Waterway : BaseSide
     {
         if (isSubmerged == false) {
 
-            // The flag is set before the state check, so a hit while the player is Animating still
+            // The flag is set before the state check, so a hit while the player is at the Goal still
             // uses up this activation's one chance to sink.
             isSubmerged = true;
             var state = coll.transform.parent.GetComponent<PlayerProvider>().MyState;
-            if (state != PlayerProvider.State.Animating) {
+            if (state != ActorState.State.Goal) {
                 coll.transform.parent.GetComponent<PlayerProvider>().OnSubmerged();
                 waterModel.UpdateCollisionEnable(false);
                 SingletonMonoBehaviour<CameraProvider>.Instance.UpdateIsTracking(false);

@@ -7,6 +7,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Dralavel;
 using UnityEngine;
 
 namespace HyperCasual

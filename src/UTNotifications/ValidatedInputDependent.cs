@@ -13,7 +13,7 @@ namespace UTNotifications
     /// <summary>
     /// Disables button if validated input fields are not valid
     /// </summary>
-    [RequireComponent(typeof(Button))]
+    [RequireComponent(typeof(UnityEngine.UI.Button))]
     public class ValidatedInputDependent : MonoBehaviour
     {
         public bool AllowWhenPushDisabled;
@@ -23,7 +23,7 @@ namespace UTNotifications
         /// </summary>
         public ValidatedInputField[] ValidatedInputFields;
 
-        Button button;
+        UnityEngine.UI.Button button;
 
 
         void Start()
@@ -34,7 +34,7 @@ namespace UTNotifications
                 return;
             }
 
-            button = GetComponent<Button>();
+            button = GetComponent<UnityEngine.UI.Button>();
         }
 
         void Update()

@@ -1,4 +1,5 @@
 using HyperCasual;
+using IOUtility = HyperCasual.IOUtility;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

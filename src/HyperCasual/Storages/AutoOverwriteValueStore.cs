@@ -93,7 +93,7 @@ namespace HyperCasual.Storages {
 				// The previous value is read back as T, so a value stored under another type may
 				// parse to default before the comparison.
 				if (checker.NeedOverwrite(preValue, v)) {
-					if (StorageLogLevel.LogLevel == StorageLogLevel.Level.DEBUG) {
+					if (StorageLogLevel.LogLevel == LogLevel.Vorbose) {
 						Debug.LogFormat("Update value for {0} to {1}", key, v);
 					}
 
@@ -108,7 +108,7 @@ namespace HyperCasual.Storages {
 				}
 			}
 			else {
-				if (StorageLogLevel.LogLevel == StorageLogLevel.Level.DEBUG) {
+				if (StorageLogLevel.LogLevel == LogLevel.Vorbose) {
 					Debug.LogFormat("Save value for {0} to {1}", key, v);
 				}
 

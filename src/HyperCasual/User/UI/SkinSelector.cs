@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using HyperCasual.UI;
+using Dralavel;
 
 namespace HyperCasual.User.UI
 {

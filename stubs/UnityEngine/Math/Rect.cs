@@ -1,0 +1,78 @@
+// Stand-in for the Unity engine's Rect (stubs/): 2D rectangle from (x, y) with width and height.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Rect : IEquatable<Rect>
+	{
+		float m_XMin;
+		float m_YMin;
+		float m_Width;
+		float m_Height;
+
+		public Rect(float x, float y, float width, float height)
+		{
+			m_XMin = x; m_YMin = y; m_Width = width; m_Height = height;
+		}
+
+		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
+		{
+			return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
+		}
+
+		public float x { get { return m_XMin; } set { m_XMin = value; } }
+		public float y { get { return m_YMin; } set { m_YMin = value; } }
+		public float width { get { return m_Width; } set { m_Width = value; } }
+		public float height { get { return m_Height; } set { m_Height = value; } }
+
+		public Vector2 position
+		{
+			get { return new Vector2(m_XMin, m_YMin); }
+			set { m_XMin = value.x; m_YMin = value.y; }
+		}
+		public Vector2 size
+		{
+			get { return new Vector2(m_Width, m_Height); }
+			set { m_Width = value.x; m_Height = value.y; }
+		}
+
+		// Setting a min or max edge moves only that edge.
+		public float xMin
+		{
+			get { return Math.Min(m_XMin, m_XMin + m_Width); }
+			set { float oldXMax = xMax; m_XMin = value; m_Width = oldXMax - m_XMin; }
+		}
+		public float yMin
+		{
+			get { return Math.Min(m_YMin, m_YMin + m_Height); }
+			set { float oldYMax = yMax; m_YMin = value; m_Height = oldYMax - m_YMin; }
+		}
+		public float xMax
+		{
+			get { return Math.Max(m_XMin, m_XMin + m_Width); }
+			set { m_Width = value - m_XMin; }
+		}
+		public float yMax
+		{
+			get { return Math.Max(m_YMin, m_YMin + m_Height); }
+			set { m_Height = value - m_YMin; }
+		}
+
+		public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
+		public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }
+
+		public bool Equals(Rect other)
+		{
+			return m_XMin.Equals(other.m_XMin) && m_YMin.Equals(other.m_YMin) && m_Width.Equals(other.m_Width) && m_Height.Equals(other.m_Height);
+		}
+		public override bool Equals(object other) { return other is Rect r && Equals(r); }
+		public override int GetHashCode() { return HashCode.Combine(m_XMin, m_YMin, m_Width, m_Height); }
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
+		}
+	}
+}

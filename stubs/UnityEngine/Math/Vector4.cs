@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine's Vector4 (stubs/): 4D vector (matrix rows), converts to Vector3.
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Vector4
+	{
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+
+		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+		public static implicit operator Vector3(Vector4 v) { return new Vector3(v.x, v.y, v.z); }
+	}
+}
