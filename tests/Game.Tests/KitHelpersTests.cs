@@ -1,0 +1,124 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using HyperCasual;
+using HyperCasual.Storages;
+using HyperCasual.User.AchievementSystem;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class KitHelpersTests : EngineTest
+    {
+        private class Folder : DataPath
+        {
+            public string Path { get; set; }
+        }
+
+        private AutoOverwriteValueStore OpenStore()
+        {
+            var storage = new ObjectStorage("ValueStore", new Folder { Path = SaveFolder });
+            return new AutoOverwriteValueStore(new KeyValueStoreRepository(storage).Get("Scores"));
+        }
+
+        [Fact]
+        public void ValueStoreKeepsTheHigherNumberAndSavesIt()
+        {
+            var store = OpenStore();
+
+            Assert.True(store.Set("best", 10));
+            Assert.False(store.Set("best", 5));
+            Assert.Equal(10, store.Get<int>("best"));
+            Assert.True(store.Set("best", 12));
+
+            Assert.Equal(12, OpenStore().Get<int>("best"));
+        }
+
+        [Fact]
+        public void ValueStoreUsesTheCheckerRegisteredForAKeyOrPassed()
+        {
+            var store = OpenStore();
+            store.RegisterChecker("time", OverwriteCheckers.FloatLess);
+            var longerName = new WithFuncOverwriteChcker<string>((old, passed) => passed.Length > old.Length);
+
+            store.Set("time", 30.5f);
+            Assert.False(store.Set("time", 31f));
+            Assert.True(store.Set("time", 29f));
+            store.Set("name", "car");
+            Assert.False(store.Set("name", "bus", longerName));
+            Assert.True(store.Set("name", "truck", longerName));
+
+            Assert.Equal(29f, store.Get<float>("time"));
+            Assert.Equal("truck", store.Get<string>("name"));
+        }
+
+        [Fact]
+        public void OrderedAchievementsAreAchievedOnlyAfterTheOneBefore()
+        {
+            var score = 0;
+            var manager = new OrderedAchievementManager();
+            var first = manager.MakeNewAchievement("score10", "Score 10", () => score >= 10);
+            var second = (OrderedAchievement)manager.MakeNewAchievement("score20", "Score 20", () => score >= 20);
+            var achieved = new List<string>();
+            first.AddListenerOnAchieved(a => achieved.Add(a.Key));
+            second.AddListenerOnAchieved(a => achieved.Add(a.Key));
+
+            Assert.False(first.TryAchieving());
+            score = 25;
+            Assert.False(second.TryAchieving());
+            Assert.True(first.TryAchieving());
+            Assert.False(second.IsLocked);
+            Assert.True(manager.IsAchievedAllExceptFor(second));
+            Assert.True(second.TryAchieving());
+            Assert.False(first.TryAchieving());
+
+            Assert.Equal(new[] { "score10", "score20" }, achieved);
+        }
+
+        private static IEnumerator Coroutine(List<string> log)
+        {
+            log.Add("coroutine");
+            yield return null;
+            log.Add("coroutine resumed");
+        }
+
+        [Fact]
+        public void MainThreadActionContainerRunsWorkQueuedFromAnotherThreadInItsPhase()
+        {
+            var container = new GameObject("Actions").AddComponent<MainThreadActionContainer>();
+            Engine.Step();
+            var log = new List<string>();
+
+            Task.Run(() =>
+            {
+                container.AddActionOnLateUpdate(() => log.Add("late"));
+                container.AddActionOnUpdate(() => log.Add("update"));
+                container.AddActionOnFixedUpdate(() => log.Add("fixed"));
+                container.AddActionOnUpdate(Coroutine(log));
+            }).Wait();
+            Engine.Step();
+            Engine.Step();
+
+            Assert.Equal(new[] { "fixed", "update", "coroutine", "late", "coroutine resumed" }, log);
+        }
+
+        [Fact]
+        public void MainThreadActionContainerRunsAnActionQueuedByAnActionOnTheNextFrame()
+        {
+            var container = new GameObject("Actions").AddComponent<MainThreadActionContainer>();
+            var log = new List<int>();
+            container.AddActionOnUpdate(() =>
+            {
+                log.Add(Time.frameCount);
+                container.AddActionOnUpdate(() => log.Add(Time.frameCount));
+            });
+
+            Engine.Step();
+            Engine.Step();
+            Engine.Step();
+
+            Assert.Equal(new[] { 0, 1 }, log);
+        }
+    }
+}
