@@ -151,7 +151,7 @@ namespace HyperCasual.User.UI
                 // selected, index 2 / 4 gives 0.5, so a horizontal list scrolls to its middle.
                 float normalPosition = (float)index / (group.Skins.Count -1);
 
-                Vector2 v2NormalPos = scroll.horizontal ? new Vector2(normalPosition, 0) : new Vector2(0, -normalPosition);
+                Vector2 v2NormalPos = scroll.horizontal ? new Vector2(normalPosition, 0) : new Vector2(0, 1 - normalPosition);
                 scroll.normalizedPosition = v2NormalPos;
             }
 
