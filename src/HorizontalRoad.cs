@@ -67,7 +67,7 @@ public class HorizontalRoad : BilliardsRoad {
         temp_forward.x *= -1;
         // P0→P2，P1→P3で引きたいが，角S字になるということはどこかで回転の向きが変わるため
         // 回転の向きが変わった際の交点を作ってあげて，そこを経由する形のものを引く．
-        List<Vector3> bezier_PosList_A = new List<Vector3>() { bezier_P0, Vector3.Lerp(bezier_P0, bezier_P1, 0.4f) + temp_forward * roadWidth * Mathf.Lerp(1, 2, Mathf.Sin(Mathf.Abs(directAngle))), bezier_P1 };
+        List<Vector3> bezier_PosList_A = new List<Vector3>() { bezier_P0, Vector3.Lerp(bezier_P0, bezier_P1, 0.4f) + temp_forward * roadWidth * Mathf.Lerp(1, 2, Mathf.Sin(Mathf.Abs(directAngle) * Mathf.Deg2Rad)), bezier_P1 };
         List<Vector3> bezier_PosList_B = new List<Vector3>() { bezier_P2, bezier_P4, bezier_P3 };
         //--ここまで--
         Vector3 answer_Dir = Forward;

@@ -60,6 +60,7 @@ public class LaneRoad : BaseFloor {
 
 	protected override void OnActivate(){
 		base.OnActivate ();
+		currentLevel = Dralavel.SingletonMonoBehaviour<LevelManager>.Instance.ShownCurrentLevel;
 		obstacleCor = StartCoroutine (SpawnObstacle ());
 		StartCoroutine(PutFirstObstacle());
 	}

@@ -169,6 +169,6 @@ public class PlayerEffect : ActorEffect
 	public void OnPraise()
 	{
 		BaseEffect effect = SingletonMonoBehaviour<ObjectPutter>.Instance.PutObject(SpawnerType.PraiseEffect).GetComponent<BaseEffect>();
-		effect.PlayEffect(transform.position + transform.forward * 4f, 0);
+		effect.PlayEffect<Vector3>(transform.position + transform.forward * 4f);
 	}
 }

@@ -33,8 +33,8 @@ public class Roundabout : BilliardsRoad
 
 	protected override void  Place (LevelTable.Floor floorInfo)
 	{
-		startAngle += floorInfo.freeParam1;
-		endAngle += floorInfo.freeParam2;
+		startAngle = floorInfo.freeParam1;
+		endAngle = floorInfo.freeParam2;
 		float obstacleType = floorInfo.freeParam3;
 
 		float harfRoad = roadWidth / 2f;

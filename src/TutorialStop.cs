@@ -40,7 +40,7 @@ public class TutorialStop : Road
         ((SideRoad)mySide).UpdateSpawnInterval(() => { return Random.Range(3.5f, 5.0f); });
     }
 
-    protected new void Place(LevelTable.Floor floorInfo)
+    protected override void Place(LevelTable.Floor floorInfo)
     {
         base.Place(floorInfo);
 
@@ -48,7 +48,7 @@ public class TutorialStop : Road
         ((SideRoad)mySide).UpdateSpawnInterval(() => { return Random.Range(0.5f, 0.8f); });
     }
 
-    protected void OnActivate()
+    protected override void OnActivate()
     {
         roadLength *= 0.8f;
     }

@@ -81,6 +81,10 @@ namespace Dralavel
 
         public override void UpdateText(string newText)
         {
+            if (text == null)
+            {
+                text = GetComponent<Text>();
+            }
             text.text = newText;
         }
 

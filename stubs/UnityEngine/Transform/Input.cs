@@ -29,6 +29,7 @@ namespace UnityEngine
 		static bool pressed;          // the host's pointer is down
 		static bool downPending;      // a press not yet seen by a frame
 		static bool upPending;        // a release not yet seen by a frame
+		static bool redownPending;    // a press after a release not yet seen: a Began after that Ended
 		static bool movedPending;     // the pointer moved while held
 		static Vector2 hostPosition;
 		static readonly List<KeyCode> keysPending = new List<KeyCode>();
@@ -44,6 +45,7 @@ namespace UnityEngine
 		{
 			hostPosition = screenPos;
 			if (pressed) movedPending = true;
+			else if (upPending) { pressed = true; redownPending = true; }
 			else { pressed = true; downPending = true; }
 		}
 
@@ -74,7 +76,9 @@ namespace UnityEngine
 			}
 			else if (touching && upPending)
 			{
-				upPending = false;
+				upPending = redownPending && !pressed;
+				downPending = redownPending;
+				redownPending = false;
 				phase = TouchPhase.Ended;
 			}
 			else if (touching)
@@ -90,7 +94,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			pressed = downPending = upPending = movedPending = touching = false;
+			pressed = downPending = upPending = redownPending = movedPending = touching = false;
 			hostPosition = pointerPosition = Vector2.zero;
 			keysPending.Clear();
 			keysDown.Clear();
