@@ -15,7 +15,7 @@ public class GameHost
 
     GameObject pressed;
 
-    public bool HasQuit { get; private set; }
+    public bool HasQuit { get { return Engine.HasQuit; } }
 
     public GameHost(int seed)
     {
@@ -61,7 +61,6 @@ public class GameHost
                 break;
             case "quit":
                 Engine.Quit();
-                HasQuit = true;
                 break;
             default:
                 Engine.Print("unknown command: " + words[0]);

@@ -307,6 +307,7 @@ namespace UnityEngine
             s_PendingStart.Clear();
             s_Loop.Clear();
             s_PendingScene = null;
+            HasQuit = false;
             Time.Reset();
             Input.Reset();
         }
@@ -330,8 +331,12 @@ namespace UnityEngine
             }
         }
 
+        // Set once the application has quit (Application.Quit or the host's own end).
+        public static bool HasQuit { get; private set; }
+
         public static void Quit()
         {
+            HasQuit = true;
             foreach (Component c in ActiveComponents())
             {
                 Action<Object> onQuit = c.Messages.OnApplicationQuit;
