@@ -1,6 +1,7 @@
 /*
  * Gives the cliff its road and cliff-bottom materials from the environment manager, then places
- * the floor and has the ground manager put ground at the cliff's end position.
+ * the floor and has the ground manager put ground at the cliff's end position; the ground goes
+ * back to the pool with the cliff.
  */
 using Dralavel;
 using UnityEngine;
@@ -11,12 +12,20 @@ public class Cliff : BaseFloor
 
   [SerializeField] Renderer deepTerrian; // 道の端にある崖下
 
+  BaseSide ground;
+
   protected override void Place(LevelTable.Floor floorInfo)
   {
     UpdateCenterColor();
     
     base.Place(floorInfo);
-    SingletonMonoBehaviour<GroundManager>.Instance.PutGround(this, EndPos, SideType.Ground, false);
+    ground = SingletonMonoBehaviour<GroundManager>.Instance.PutGround(this, EndPos, SideType.Ground, false);
+  }
+
+  protected override void OnDeactivate()
+  {
+    base.OnDeactivate();
+    ground.Deactivate();
   }
 
   protected override void UpdateCenterColor()

@@ -109,7 +109,7 @@ public class NewColorButton : ButtonParts {
 				}
 				break;
 			} else if (AdsManager.FauilNewColorCarCall) {
-				AdsManager.SucceedContinueGameCall = false;
+				AdsManager.FauilNewColorCarCall = false;
 				break;
 			}	
 			// Records every frame whether this button is visible; the success branch combines this

@@ -3,7 +3,7 @@
  * this transform on a random or supplied interval, and a few starting cars can also be placed
  * ahead along the lane. Each car comes from ObjectPutter, faces along the spawner and is
  * initialised with the owning floor, a 33-unit travel limit and the speed rate. OnCrash stops the
- * loop for good.
+ * loop until Deactivate hands the spawner back to the pool.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -22,8 +22,7 @@ public class ObstacleSpawner : MonoBehaviour
     private int currentLevel;
 
     /// <summary>
-    /// Set only in OnCrash and never cleared here, so any spawn loop started after a crash ends
-    /// without spawning.
+    /// Set in OnCrash, which stops the loop; Deactivate clears it for the next use from the pool.
     /// </summary>
     private bool isCrash;
 
@@ -58,7 +57,7 @@ public class ObstacleSpawner : MonoBehaviour
         }
     }
     /// <summary>
-    /// Stops only the spawn loop; a PutFirstObstacle run that has already started continues.
+    /// Stops the spawn loop and hands the spawner back to the pool.
     /// </summary>
     public void Deactivate()
     {
@@ -66,6 +65,8 @@ public class ObstacleSpawner : MonoBehaviour
         {
             StopCoroutine(obstacleCor);
         }
+        isCrash = false;
+        gameObject.SetActive(false);
     }
     IEnumerator SpawnObstacle(System.Func<float> interval)
     {

@@ -57,7 +57,7 @@ public class ThreeLineRoad : BilliardsRoad {
         endTurnaroundPoint.transform.position = MyWorldPos + currentToFloorDirect * (laneLength * 0.5f);
         endTurnaroundPoint.Activate(this, false);
 
-        GroundManager.Instance.PutGround(this, startTurnaroundPoint.transform.position, SideType.Ground, false);
+        PutSideFloor(currentToFloorDirect, startTurnaroundPoint.transform.position, startTurnaroundPoint.transform.position);
 
         PutSideFloor(currentToFloorDirect, EndPos);
 

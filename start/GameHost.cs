@@ -97,9 +97,12 @@ public class GameHost
         UIHost.Click(target);
     }
 
+    // A hidden image, or one that lets taps through, takes no taps.
     static bool IsClickable(GameObject go)
     {
-        return go.GetComponents<Component>().Any(c => c is IPointerClickHandler || c is IPointerDownHandler);
+        var graphic = go.GetComponent<Graphic>();
+        return (graphic == null || graphic.enabled && graphic.raycastTarget)
+            && go.GetComponents<Component>().Any(c => c is IPointerClickHandler || c is IPointerDownHandler);
     }
 
     // The last raycast target drawn (the last in hierarchy order) whose rectangle holds the point.
@@ -139,22 +142,44 @@ public class GameHost
             text.AppendLine("  click: " + string.Join(", ", clickables));
         }
         text.AppendLine(WorldLine());
+        text.AppendLine(TrafficLine());
         return text.ToString();
+    }
+
+    static PlayerProvider Player
+    {
+        get { return SingletonMonoBehaviour<GameManager>.Instance is ThisGameManager game ? game.Player : null; }
     }
 
     static string WorldLine()
     {
-        var player = SingletonMonoBehaviour<GameManager>.Instance is ThisGameManager game ? game.Player : null;
+        var player = Player;
         var position = player != null ? player.transform.position : Vector3.zero;
         var floor = player != null && player.CurrentFloor != null ? player.CurrentFloor.FloorId.ToString() : "-";
+        var skins = SingletonMonoBehaviour<SkinDataManager>.Instance;
+        var skin = skins.GetCurrentSkinInfo();
         return string.Format(CultureInfo.InvariantCulture,
-            "world: level {0} score {1} best {2} coins {3} car ({4:0.0}, {5:0.0}, {6:0.0}) floor {7} state {8} mode {9}",
+            "world: level {0} score {1} best {2} coins {3} car ({4:0.0}, {5:0.0}, {6:0.0}) floor {7} state {8} mode {9} skin {10} colour {11}",
             SingletonMonoBehaviour<LevelManager>.Instance.ShownCurrentLevel,
             SingletonMonoBehaviour<ScoreManager>.Instance.CurrentScore,
             SingletonMonoBehaviour<ScoreManager>.Instance.CurrentBestScore,
             SingletonMonoBehaviour<MoneyManager>.Instance.CurrentAmount,
             position.x, position.y, position.z, floor,
             player != null ? player.MyState.ToString() : "-",
-            player != null ? player.MyMode.ToString() : "-");
+            player != null ? player.MyMode.ToString() : "-",
+            skin.name, skin.skins.IndexOf(skins.GetCurrentSkin()));
+    }
+
+    // The vehicles nearest the car (up to five within 40 units): kind, position and heading.
+    static string TrafficLine()
+    {
+        var player = Player;
+        var position = player != null ? player.transform.position : Vector3.zero;
+        var near = UnityEngine.Object.FindObjectsOfType<Obstacle>()
+            .Where(o => (o.transform.position - position).magnitude < 40f)
+            .OrderBy(o => (o.transform.position - position).magnitude).Take(5)
+            .Select(o => string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.0}, {2:0.0}, {3:0.0}) heading {4:0}",
+                o.MySpawnerType, o.transform.position.x, o.transform.position.y, o.transform.position.z, o.transform.eulerAngles.y));
+        return "traffic: " + string.Join(", ", near);
     }
 }

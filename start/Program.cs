@@ -12,6 +12,7 @@ public static class Program
         {
             if (args[i] == "--seed") seed = int.Parse(args[++i]);
             else if (args[i] == "--save") Engine.SaveFolder = args[++i];
+            else if (args[i] == "--channel") AdsManager.ChannelName = Enum.Parse<AdsManager.AndroidChannelName>(args[++i]);
         }
 
         var host = new GameHost(seed);

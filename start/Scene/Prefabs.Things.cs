@@ -11,14 +11,17 @@ public static partial class Prefabs
     static void BuildThings()
     {
         // A tree: three models of its kinds (ShowTree picks one), their sizes spacing the row; a
-        // trigger at its foot for the floors that come to overlap it.
+        // trigger at its foot for the floors that come to overlap it. The models are triggers on
+        // the Obstacle layer, like the signal's, so that the floor's sweep of its row
+        // (GetObstaclesOnRoad) and a lane's ClearObstacle hand them back to the pool.
         var tree = Root(SpawnerType.Tree, typeof(Tree));
         Trigger(tree, new Vector3(0.6f, 1f, 0.6f), new Vector3(0, 0.5f, 0));
         var models = new List<MapModel>();
         for (int i = 0; i < 3; i++)
         {
             var size = new Vector3(1f + i * 0.25f, 2f + i * 0.6f, 1f + i * 0.25f);
-            var model = Box("Tree" + i, tree.transform, size, new Vector3(0, size.y * 0.5f, 0), new Color(0.25f, 0.55f, 0.25f));
+            var model = Box("Tree" + i, tree.transform, size, new Vector3(0, size.y * 0.5f, 0), new Color(0.25f, 0.55f, 0.25f), "Obstacle");
+            model.GetComponent<BoxCollider>().isTrigger = true;
             var mapModel = model.AddComponent<MapModel>();
             mapModel.ModelSize = size;
             models.Add(mapModel);

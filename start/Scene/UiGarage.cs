@@ -70,6 +70,8 @@ public static partial class UiBuilder
             list.Add(achievement);
         }
         manager.Set("achievements", list);
+        // The shops' tables are built with the scene from these achievements and the skins.
+        shopTables = null;
         Resources.Register("AchievementManager", manager);
         // As the app does on launch: the saved unlocks are loaded before any shop item reads them.
         AchievementManager.Instance.Init();
@@ -230,7 +232,8 @@ public static partial class UiBuilder
             .Set("priceText", UiKit.Label<TextParts>("PurchasePriceText", coinType, new Vector2(40f, 0f), new Vector2(240f, 80f), ""))
             .Set("gauge", Gauge("PurchaseGauge", achievementType, Vector2.zero, new Vector2(500f, 50f), true))
             .Set("coinType", coinType).Set("achievementType", achievementType);
-        var buy = UiKit.Part<ImageParts>("PurchaseButton", d, new Vector2(-180f, -260f), new Vector2(300f, 120f), new Color(0.2f, 0.8f, 0.3f), true);
+        // Buying is for coin items: the button shows with the price (an achievement item unlocks by itself).
+        var buy = UiKit.Part<ImageParts>("PurchaseButton", coinType, new Vector2(-180f, -180f), new Vector2(300f, 120f), new Color(0.2f, 0.8f, 0.3f), true);
         UiKit.Caption(buy.transform, "Buy");
         UiKit.OnClick(buy.gameObject, dialog, "OnTapPurchaseButton");
         var cancel = UiKit.Part<ImageParts>("PurchaseCancelButton", d, new Vector2(180f, -260f), new Vector2(300f, 120f), Color.gray, true);

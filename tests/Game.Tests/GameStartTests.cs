@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The game as a user runs it: the start's scene driven by the console's commands.</summary>
-    public class GameStartTests : KitTest
+    public abstract class GameTest : KitTest
     {
         protected string Run(GameHost host, params string[] commands)
         {
@@ -22,6 +22,10 @@ namespace Game.Tests
             return Enumerable.Range(1, 7).Select(i => float.Parse(m.Groups[i].Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
         }
 
+    }
+
+    public class GameStartTests : GameTest
+    {
         [Fact]
         public void BootShowsTheTitleWithTheLevelGaugeAndCoins()
         {

@@ -52,9 +52,11 @@ namespace Dralavel.Skin
             var targetItemCount = crashTargetItemList.Count;
             for(int i = 0; i < targetItemCount; i++)
             {
-                var skinItem = itemSapwner.Spawn().GetComponent<SkinItem>();
-                skinItem.Initialize(crashTargetItemList[i], shopType);
-                itemList.Add(skinItem);
+                itemList.Add(itemSapwner.Spawn().GetComponent<SkinItem>());
+            }
+            for(int i = 0; i < targetItemCount; i++)
+            {
+                itemList[i].Initialize(crashTargetItemList[i], shopType);
             }
         }
 
