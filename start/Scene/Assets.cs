@@ -136,6 +136,13 @@ public static class Assets
         var body = Wiring.Make("Body", go.transform, typeof(MeshFilter), typeof(MeshRenderer));
         body.GetComponent<MeshFilter>().sharedMesh = Box(size, new Vector3(0, size.y * 0.5f + 0.1f, 0));
         body.GetComponent<MeshRenderer>().sharedMaterial = Material(car.name + "_" + colorId, color);
+        // The skin's own hit box (a trigger) comes first among the car's colliders, so it is the one
+        // PlayerCollider switches off at the goal and on a crash; the body capsule that PlayerModel
+        // adds keeps the car on the road.
+        var hitBox = go.AddComponent<BoxCollider>();
+        hitBox.isTrigger = true;
+        hitBox.size = size;
+        hitBox.center = new Vector3(0, size.y * 0.5f + 0.1f, 0);
 
         if (police)
         {

@@ -56,16 +56,17 @@ namespace Game.Tests
         public void TheGoalShowsLevelPassedAndNextBuildsTheNextLevelThatARestartKeeps()
         {
             var host = new GameHost(1);
-            var cleared = Run(host, "tap", "press", "wait 30", "screen");
+            var cleared = Run(host, "tap", "press", "wait 8", "screen");
             Assert.Contains("[LevelClear]", cleared);
             Assert.Contains("NextButton", cleared);
             var coins = World(cleared)[3];
             Assert.True(coins > 0, "coins picked up on the way");
 
-            var next = Run(host, "release", "click NextButton", "wait 5", "screen");
+            var next = Run(host, "release", "click NextButton", "wait 2", "screen");
             Assert.Contains("[Title]", next);
             Assert.DoesNotContain("[LevelClear]", next);
             Assert.Equal(2, World(next)[0]);
+            Assert.Contains("state Operational", Run(host, "tap", "press", "wait 1", "release", "screen"));
 
             Restart();
             var again = Run(new GameHost(1), "screen");

@@ -113,7 +113,12 @@ namespace UnityEngine.EventSystems
         private static void Execute<T>(GameObject go, Action<T> call) where T : class, IEventSystemHandler
         {
             if (go == null) return;
-            foreach (var handler in Handlers<T>(go)) call(handler);
+            foreach (var handler in Handlers<T>(go))
+            {
+                // As the engine's event execution does: a failing handler is logged, the app goes on.
+                try { call(handler); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
         }
     }
 }
