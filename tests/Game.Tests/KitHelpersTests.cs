@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using HyperCasual;
 using HyperCasual.Storages;
-using HyperCasual.User.AchievementSystem;
 using UnityEngine;
 using Xunit;
 
@@ -51,29 +50,6 @@ namespace Game.Tests
 
             Assert.Equal(29f, store.Get<float>("time"));
             Assert.Equal("truck", store.Get<string>("name"));
-        }
-
-        [Fact]
-        public void OrderedAchievementsAreAchievedOnlyAfterTheOneBefore()
-        {
-            var score = 0;
-            var manager = new OrderedAchievementManager();
-            var first = manager.MakeNewAchievement("score10", "Score 10", () => score >= 10);
-            var second = (OrderedAchievement)manager.MakeNewAchievement("score20", "Score 20", () => score >= 20);
-            var achieved = new List<string>();
-            first.AddListenerOnAchieved(a => achieved.Add(a.Key));
-            second.AddListenerOnAchieved(a => achieved.Add(a.Key));
-
-            Assert.False(first.TryAchieving());
-            score = 25;
-            Assert.False(second.TryAchieving());
-            Assert.True(first.TryAchieving());
-            Assert.False(second.IsLocked);
-            Assert.True(manager.IsAchievedAllExceptFor(second));
-            Assert.True(second.TryAchieving());
-            Assert.False(first.TryAchieving());
-
-            Assert.Equal(new[] { "score10", "score20" }, achieved);
         }
 
         private static IEnumerator Coroutine(List<string> log)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using HyperCasual.Storages;
 using UnityEngine;
 
 namespace HyperCasual.User.AchievementSystem
@@ -29,23 +30,43 @@ namespace HyperCasual.User.AchievementSystem
 
         public void CheckAllAchievement()
         {
+            foreach (var achievement in Achievements)
+            {
+                achievement.TryAchieving();
+            }
         }
 
         public static void ResetAllAchievement(string key = defaultKvsKey)
         {
+            KeyValueStore.Get(key).RemoveAll();
         }
 
         public void Reset()
         {
+            var kvs = KeyValueStore.Get(defaultKvsKey);
+            kvs.SetMultiKeysScope(() =>
+            {
+                foreach (var achievement in Achievements)
+                {
+                    kvs.Remove(MakeSaveKey(achievement.Key, achievement.GroupName));
+                }
+            });
+            Achievements.Clear();
         }
 
         protected void SaveAchievement(Achievement achievement)
         {
+            KeyValueStore.Get(defaultKvsKey).Set(MakeSaveKey(achievement.Key, achievement.GroupName), achievement);
         }
 
         protected T GetAchievement<T>(string key, string groupName)
         {
-            return default(T);
+            return KeyValueStore.Get(defaultKvsKey).Get<T>(MakeSaveKey(key, groupName));
+        }
+
+        private static string MakeSaveKey(string key, string groupName)
+        {
+            return groupName + "/" + key;
         }
     }
 }

@@ -8,6 +8,10 @@ namespace HyperCasual.User.AchievementSystem
         {
             var name = "Ordered" + groupName;
             var oldAchievement = GetAchievement<OrderedAchievement>(key, name);
+            if (oldAchievement != null)
+            {
+                oldAchievement.SetConstData(key, name, description, achievingCondition);
+            }
             var newAchievement = oldAchievement != null ? oldAchievement : new OrderedAchievement(key, name, description, achievingCondition);
             newAchievement.RegisterToLast(Achievements.LastOrDefault());
             Achievements.Add(newAchievement);
