@@ -47,6 +47,9 @@ public class GameHost
             case "click":
                 Click(argument);
                 break;
+            case "drag":
+                Drag(argument);
+                break;
             case "screen":
                 Engine.Out.Write(Screen());
                 break;
@@ -95,6 +98,21 @@ public class GameHost
             return;
         }
         UIHost.Click(target);
+    }
+
+    // "NAME DX DY": a swipe of DX, DY pixels on the active UI object of that name.
+    void Drag(string argument)
+    {
+        var words = argument.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        var target = UnityEngine.Object.FindObjectsOfType<RectTransform>()
+            .Select(t => t.gameObject)
+            .FirstOrDefault(go => words.Length == 3 && go.name == words[0] && go.activeInHierarchy);
+        if (target == null)
+        {
+            Engine.Print("nothing to drag: " + argument);
+            return;
+        }
+        UIHost.Drag(target, new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)));
     }
 
     // A hidden image, or one that lets taps through, takes no taps.

@@ -112,7 +112,13 @@ public static partial class UiBuilder
         var skinList = listRect.gameObject.AddComponent<SkinList>();
         scene.SkinList = skinList;
         var scroll = UiKit.Fill("SkinScroll", listRect).gameObject.AddComponent<ScrollSnap>();
-        var pages = UiKit.Fill("SkinPages", scroll.transform);
+        // One list view wide page per table, side by side from the view's left edge.
+        var pages = UiKit.Rect("SkinPages", scroll.transform, new Vector2(0f, 0.5f), Vector2.zero, new Vector2(1000f * scene.SkinTables.Count, 760f));
+        pages.pivot = new Vector2(0f, 0.5f);
+        var pageLayout = pages.gameObject.AddComponent<GridLayoutGroup>();
+        pageLayout.cellSize = new Vector2(1000f, 760f);
+        pageLayout.constraint = GridLayoutGroup.Constraint.FixedRowCount;
+        pageLayout.constraintCount = 1;
         pages.gameObject.AddComponent<Spawner>().Set("prefab", skinGroupPrefab);
         scroll.content = pages;
         scroll.horizontal = true;

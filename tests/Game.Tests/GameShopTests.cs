@@ -145,6 +145,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASwipePastHalfAPageTurnsTheGarageToTheSecondGroupForRandomUnlock()
+        {
+            var host = Player(level: 2, coins: 1000);
+
+            var shortSwipe = Run(host, "click SkinButton", "wait 1", "drag SkinScroll -100 0", "wait 3", "click UnlockRandomButton", "wait 6", "click DecideButton", "wait 1", "screen");
+            Assert.Contains(Car(shortSwipe).skin, new[] { "Coupe", "Van", "PoliceCar" });
+
+            var turned = Run(host, "drag SkinScroll -800 0", "wait 3", "click UnlockRandomButton", "wait 6", "click DecideButton", "wait 1", "screen");
+            Assert.Contains(Car(turned).skin, new[] { "Buggy", "Limousine", "Pickup" });
+        }
+
+        [Fact]
         public void TheRandomUnlockPriceGrowsByAHundredAnUnlockUpTo600AndIsKept()
         {
             var host = Player(level: 2, coins: 1000);

@@ -80,14 +80,32 @@ namespace UnityEngine.EventSystems
                 Execute<IPointerClickHandler>(clickTarget, h => h.OnPointerClick(Data()));
         }
 
+        // A swipe: a finger down on the target, moved by delta over a few frames and lifted. The
+        // drag goes to the nearest object up the hierarchy that handles it; no click follows.
+        public static void Drag(GameObject target, Vector2 delta, int frames = 5)
+        {
+            if (target == null || !target.activeInHierarchy) return;
+            var press = Press(target);
+            var drag = FindHandler<IDragHandler>(target);
+            Execute<IPointerDownHandler>(press, h => h.OnPointerDown(Data()));
+            Execute<IBeginDragHandler>(drag, h => h.OnBeginDrag(Data()));
+            for (var i = 0; i < frames; i++)
+            {
+                Engine.Step();
+                Execute<IDragHandler>(drag, h => h.OnDrag(Data(delta / frames)));
+            }
+            Execute<IEndDragHandler>(drag, h => h.OnEndDrag(Data()));
+            Execute<IPointerUpHandler>(press, h => h.OnPointerUp(Data()));
+        }
+
         private static GameObject Press(GameObject target)
         {
             return FindHandler<IPointerDownHandler>(target) ?? FindHandler<IPointerClickHandler>(target);
         }
 
-        private static PointerEventData Data()
+        private static PointerEventData Data(Vector2 delta = default)
         {
-            return new PointerEventData(EventSystem.current) { position = Input.mousePosition, button = PointerEventData.InputButton.Left };
+            return new PointerEventData(EventSystem.current) { position = Input.mousePosition, delta = delta, button = PointerEventData.InputButton.Left };
         }
 
         private static List<T> Handlers<T>(GameObject go) where T : class, IEventSystemHandler
