@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UI event system (UnityEngine.EventSystems): handler interfaces, pointer data, EventSystem; plus UIHost, the host's click.
+// Stand-in for the Unity engine's UI event system (UnityEngine.EventSystems): handler interfaces, pointer data, EventSystem; plus UIHost, the host's click and swipe.
 using System;
 using System.Collections.Generic;
 
