@@ -89,9 +89,7 @@ public class GameHost
 
     void Click(string name)
     {
-        var target = UnityEngine.Object.FindObjectsOfType<Transform>()
-            .Select(t => t.gameObject)
-            .FirstOrDefault(go => go.name == name && go.activeInHierarchy && IsClickable(go));
+        var target = ActiveNamed(name, IsClickable);
         if (target == null)
         {
             Engine.Print("nothing to click: " + name);
@@ -104,15 +102,21 @@ public class GameHost
     void Drag(string argument)
     {
         var words = argument.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-        var target = UnityEngine.Object.FindObjectsOfType<RectTransform>()
-            .Select(t => t.gameObject)
-            .FirstOrDefault(go => words.Length == 3 && go.name == words[0] && go.activeInHierarchy);
+        var target = words.Length == 3 ? ActiveNamed(words[0], go => go.transform is RectTransform) : null;
         if (target == null)
         {
             Engine.Print("nothing to drag: " + argument);
             return;
         }
         UIHost.Drag(target, new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)));
+    }
+
+    // The first active object of that name that the command can use.
+    static GameObject ActiveNamed(string name, Func<GameObject, bool> usable)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Transform>()
+            .Select(t => t.gameObject)
+            .FirstOrDefault(go => go.name == name && go.activeInHierarchy && usable(go));
     }
 
     // A hidden image, or one that lets taps through, takes no taps.
