@@ -34,6 +34,9 @@ namespace Game.Tests
             Assert.True(secondAgain.IsAchieved);
             Assert.False(secondAgain.IsLocked);
             Assert.Equal("km5", secondAgain.Key);
+            var third = (OrderedAchievement)again.MakeNewAchievement("km10", "10 km", () => true);
+            Assert.False(third.IsLocked);
+            Assert.True(third.TryAchieving());
         }
 
         [Fact]

@@ -28,7 +28,7 @@ namespace HyperCasual.User.AchievementSystem
 
         public void RegisterToLast(Achievement last)
         {
-            if (last == null)
+            if (last == null || last.IsAchieved)
             {
                 Unlock();
                 return;
