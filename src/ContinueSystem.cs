@@ -18,6 +18,7 @@ public class ContinueSystem : MonoBehaviour
             {
                 Clear();
                 onTimeOut();
+                return;
             }
 
             var current = timeLimit - Time.unscaledTime;

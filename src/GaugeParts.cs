@@ -63,6 +63,7 @@ public class GaugeParts : ImageParts {
 		startFillAmount = fillArea.FillAmount;
 		endFillAmount = Mathf.Clamp01(idealFillAmount);
 		if(startFillAmount == endFillAmount) {
+			onFinish?.Invoke();
 			return;
 		}
 		if(duration <= 0) {

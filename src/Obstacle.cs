@@ -233,7 +233,7 @@ public class Obstacle : MapObject
 
 		var dir = (transform.position - centerPos).normalized;
 		var topWorldPos = transform.position + dir*2f + Vector3.up * 4f;
-		transform.up = transform.InverseTransformDirection(topWorldPos.normalized);
+		transform.up = (topWorldPos - transform.position).normalized;
 
 
 

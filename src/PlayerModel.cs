@@ -170,9 +170,9 @@ public class PlayerModel : ActorModel
         {
             MyModelTrans.Rotate(Vector3.down * opp.transform.forward.x * 10.0f * (1.0f - speedRate) * dir);
         }
-        else if ((120.0f < angle) && (angle < 240.0f))
+        else if ((120.0f < angle) || (angle < -120.0f))
         {
-            MyModelTrans.Rotate(Vector3.up * opp.transform.forward.x * 10.0f * (1.0f - speedRate * dir));
+            MyModelTrans.Rotate(Vector3.up * opp.transform.forward.x * 10.0f * (1.0f - speedRate) * dir);
         }
     }
 
@@ -379,8 +379,8 @@ public class PlayerModel : ActorModel
     }
 
     /// <summary>
-    /// Adds frame time to a timer and passes progress clamped to 0..1 to action on each step, so
-    /// the last call always gets exactly 1; onFinish runs only after that, and a coroutine stopped
+    /// Adds frame time to a timer and passes progress clamped to 0..1, through the curve when one is
+    /// given, to action on each step, so the last call gets the value at 1; onFinish runs only after that, and a coroutine stopped
     /// early never calls it.
     /// </summary>
     protected IEnumerator DoCoroutine(float duration, AnimationCurve animationCurve, Action<float> action, Action onFinish)
@@ -394,8 +394,7 @@ public class PlayerModel : ActorModel
             // deltaTime.
             timer += Time.deltaTime;
             rate = Mathf.Clamp01(timer / duration);
-            animationCurve?.Evaluate(rate);
-            action?.Invoke(rate);
+            action?.Invoke(animationCurve != null ? animationCurve.Evaluate(rate) : rate);
             yield return null;
         }
 

@@ -54,7 +54,6 @@ public class PraiseEffect : BaseEffect
 
         lateAct = StartCoroutine(LateAction(() =>
         {
-            phraseText.Hide();
             billboard.isBillboard = false;
             phraseText.ChangeTextColor(Color.white, new Color(1, 1, 1, 0), 0.6f, () =>
             {

@@ -32,7 +32,7 @@ public class RideCoinSpawner : CoinSpawner
 			coin.transform.position = putPos + (type == Coin.Type.Big ? hit.transform.up : Vector3.zero);
 			coin.Activate (this, type);
 
-			nextPos -= Vector3.forward * moveDist;
+			nextPos -= moveDir * moveDist;
 		}
 	}
 }

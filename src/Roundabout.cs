@@ -66,7 +66,7 @@ public class Roundabout : BilliardsRoad
 
 		nextStartTurnPos = EndPos = nextStartTurnPos + (Vector3.back * 1.5f);
 
-		wayPoints = GetWayPoints (PrevFloor.EndPos + Vector3.forward * (sideRoadLength - 1), 0f, 180, -0.1f);
+		wayPoints = GetWayPoints (MyWorldPos + Vector3.back * (harfRoad + 1), 0f, 180, -0.1f);
 
 		startObstacleTrans.transform.localRotation = Quaternion.Euler (Vector3.up * startAngle);
 		endObstacleTrans.transform.localRotation = Quaternion.Euler (Vector3.up * endAngle);

@@ -94,7 +94,7 @@ public class ScrollSnap : ScrollRect
             float xPosition = normalizedPosition.x / hPerPage;
             x = Mathf.RoundToInt(xPosition);
 
-            int tempIndex = Mathf.Clamp(x, 0, horizontalPages);
+            int tempIndex = Mathf.Clamp(x, 0, horizontalPages - 1);
             x = tempIndex;
 
             hIndex = tempIndex;
@@ -105,7 +105,7 @@ public class ScrollSnap : ScrollRect
             float yPosition = normalizedPosition.y / vPerPage;
             y = Mathf.RoundToInt(yPosition);
 
-            int tempIndex = Mathf.Clamp(y, 0, verticalPages);
+            int tempIndex = Mathf.Clamp(y, 0, verticalPages - 1);
             y = tempIndex;
 
             vIndex = tempIndex;

@@ -158,7 +158,7 @@ public class SkinDataManager : SingletonMonoBehaviour<SkinDataManager>
 
         if (skinSave == null)
         {
-            var skinInfo = skinTableList[(int)type].GetInfo(skinId);
+            var skinInfo = GetInfo(type, skinId);
 
             if (skinInfo == null)
                 return null;

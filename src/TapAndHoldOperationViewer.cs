@@ -84,6 +84,9 @@ public class TapAndHoldOperationViewer : Dralavel.uGUIParts
         }
         // White with alpha 0, used as the fade-out target.
         Color transparent = Color.white - new Color(0, 0, 0, 1f);
+        // A replay starts from the opaque colours the last fade-out took away.
+        finger.ChangeColor(Color.white);
+        tapArea.ChangeColor(Color.white);
         for (int i = 0; i < repeatCount; i++)
         {
             tapArea.ChangeScale(Vector3.zero);

@@ -74,7 +74,7 @@ public class ThisStageManager : StageManager {
 
 		for(int i = 0; i < stageLength; i++) {
 			int lineType = 0;
-			if(60 < currentLevel) {
+			if(60 < currentLevel && currentLevel <= 80) {
 				lineType = GetRandomIndexWithWeight(10, 10, 5, 10);
 			} else if(80 < currentLevel) {
 				lineType = GetRandomIndexWithWeight(16, 10, 7, 15);

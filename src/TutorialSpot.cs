@@ -81,6 +81,7 @@ public class TutorialSpot : MonoBehaviour
             for (int i = 0; i < imageList.Count; i++)
             {
                 imageList[i].color = Color.gray;
+                imageList[i].enabled = true;
             }
 
             GetComponent<Collider>().enabled = false;

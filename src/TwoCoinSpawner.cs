@@ -46,13 +46,12 @@ public class TwoCoinSpawner : CoinSpawner
                 var w = dir.x;
 
                 // The big coin sits 1 unit up and 0.2 to one side, with the side picked by the
-                // sign of forward x. When forward x is exactly zero, StartTrack is never called
-                // for it.
+                // sign of forward x; a forward x of exactly zero takes the second side.
                 if (0 < w)
                 {
                     coin.StartTrack(obs, -direct * (i + 1) + Vector3.up * 1.0f - obs.transform.right * 0.2f);
                 }
-                else if (w < 0)
+                else
                 {
                     coin.StartTrack(obs, -direct * (i + 1) + Vector3.up * 1.0f + obs.transform.right * 0.2f);
                 }

@@ -54,10 +54,10 @@ public class WayPointMover
         }
 
         // For example, speed 5, length 10 and deltaTime 0.02 add 0.01 per call, so a segment takes
-        // about 100 frames. After the last segment the ratio keeps growing, and Slerp clamps it,
+        // about 100 frames. After the last segment the ratio keeps growing, and Lerp clamps it,
         // so the result stays at the final point.
         currentRatio += (moveSpeed / currentLength) * Time.deltaTime;
-        var result = Vector3.Slerp(currentPoint, nextPoint, currentRatio);
+        var result = Vector3.Lerp(currentPoint, nextPoint, currentRatio);
         if (currentRatio >= 1f)
         {
             UpdateBezier();

@@ -225,5 +225,17 @@ namespace Game.Tests
                 AdsManager.ChannelName = AdsManager.AndroidChannelName.Default;
             }
         }
+
+        // A skin with no save gets its colours from its own group's table, whatever the tables' order.
+        [Fact]
+        public void ASkinWithNoSaveReadsItsOwnGroupsTable()
+        {
+            new GameHost(1);
+            var manager = SingletonMonoBehaviour<SkinDataManager>.Instance;
+            With(manager, ("skinTableList", Enumerable.Reverse(Assets.SkinTables).ToList()));
+
+            var save = manager.LoadSkinSaveData(GroupType.Skin2, 4, "Car_Buggy", "Buggy");
+            Assert.Equal(2, save.unlockList.Count);
+        }
     }
 }

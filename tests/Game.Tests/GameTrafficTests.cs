@@ -208,6 +208,68 @@ namespace Game.Tests
             Assert.Contains(Object.FindObjectsOfType<Cliff>(), c => Flat(c.MyWorldPos - Player.transform.position).magnitude < 0.1f);
         }
 
+        // A roundabout may be the first floor, with none before it; its cars and the player's ring
+        // path go straight from one waypoint to the next.
+        [Fact]
+        public void ARoundaboutLaysAsTheFirstFloorAndItsWaypointsAreWalkedStraight()
+        {
+            new GameHost(1);
+            var creater = Object.FindObjectOfType<StageCreater>();
+            var row = new LevelTable.Floor(LineType.RoundAbout, 0) { freeParam1 = 0, freeParam2 = 90, freeParam3 = 1 };
+            var roundabout = SingletonMonoBehaviour<ObjectPutter>.Instance.PutObject(SpawnerType.Roundabout).GetComponent<Roundabout>();
+            roundabout.Init(null, row, 10f, creater.RoadWidth, 0, 0);
+            Assert.Single(Object.FindObjectsOfType<ObstacleSpawner>());
+
+            var mover = new WayPointMover();
+            mover.Init(new[] { new Vector3(10f, 0f, 0f), new Vector3(0f, 0f, 10f) });
+            var half = mover.GetNextPoint(0.5f * Mathf.Sqrt(200f) / Time.deltaTime);
+            Assert.True((half - new Vector3(5f, 0f, 5f)).magnitude < 0.01f, "halfway is the segment's middle");
+        }
+
+        // Ride coins step back along their floor's own forward, so on a turned floor they stay on it.
+        [Fact]
+        public void RideCoinsOnATurnedFloorLieAlongThatFloor()
+        {
+            new GameHost(1);
+            Engine.Advance(0.1f);
+            var before = Object.FindObjectsOfType<Coin>();
+            var table = ScriptableObject.CreateInstance<LevelTable>();
+            table.floorList = new List<LevelTable.Floor>
+            {
+                new LevelTable.Floor(LineType.Building, 0) { horizontalAngle = 30 },
+                new LevelTable.Floor(LineType.Building, 0) { horizontalAngle = 30, myGimmick = Prefabs.Gimmick("RideCoinSpawner") },
+            };
+            var creater = Object.FindObjectOfType<StageCreater>();
+            creater.CreateStage(table);
+            while (!creater.IsCreatedAllFloor) creater.CreateNextFloor();
+            var floor = Object.FindObjectsOfType<BaseFloor>().Single(f => f.FloorId == 1 && f.HorizontalAngle == 30);
+
+            var coins = Object.FindObjectsOfType<Coin>().Except(before).ToList();
+            Assert.Equal(5, coins.Count);
+            Assert.All(coins, c => Assert.True(Vector3.Cross(Flat(c.transform.position - floor.MyWorldPos), floor.Forward).magnitude < 0.5f, "on the floor's centre line"));
+        }
+
+        // The car model's moves ease by their curve; a gauge already at its target still finishes.
+        [Fact]
+        public void TheCarModelMovesByItsCurveAndTheGaugeAtItsTargetFinishesAtOnce()
+        {
+            var host = new GameHost(1);
+            var model = Player.GetComponent<PlayerModel>();
+            var start = model.MyLocalPos;
+            var curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 0f), new Keyframe(1f, 1f));
+            model.MoveLocalPos(curve, start + Vector3.right, 1f);
+            Engine.Advance(0.4f);
+            Assert.True(model.MyLocalPos.x - start.x < 0.05f, "still at the curve's flat start");
+            Engine.Advance(1f);
+            Assert.True((model.MyLocalPos - start - Vector3.right).magnitude < 0.01f);
+
+            Run(host, "tap");
+            var gauge = Object.FindObjectOfType<HoldGauge>();
+            var finished = false;
+            gauge.UpdateFillAmount(gauge.FillAmount, 0.1f, () => finished = true);
+            Assert.True(finished);
+        }
+
         static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0f, v.z);
 
         // Lays a level of these rows after the current stage, all of them at once; returns the
