@@ -48,15 +48,16 @@ namespace HyperCasual
                     }
                     else
                     {
-                        // A mixed part such as "9f2" splits into a leading number, a letter and a
-                        // trailing digit: "9f2" against "9b3" compares 9 with 9, then "f" with
-                        // "b", and returns a positive value.
-                        Regex reg = new Regex(@"(?<n1>[0-9].*?)(?<s>[a-z].*?)(?<n2>[0-9]?)");
+                        // A mixed part such as "9f2" splits into a leading number, letters and a
+                        // trailing number, each of which may be missing (a missing number counts
+                        // as 0): "9f2" against "9b3" compares 9 with 9, then "f" with "b", and
+                        // returns a positive value; "3" against "2f1" compares 3 with 2.
+                        Regex reg = new Regex(@"(?<n1>[0-9]*)(?<s>[a-z]*)(?<n2>[0-9]*)");
                         var l1 = reg.Match(l);
                         var l2 = reg.Match(s);
 
-                        lVal = int.Parse(l1.Groups["n1"].Value);
-                        sVal = int.Parse(l2.Groups["n1"].Value);
+                        int.TryParse(l1.Groups["n1"].Value, out lVal);
+                        int.TryParse(l2.Groups["n1"].Value, out sVal);
 
                         if (lVal != sVal)
                         {
@@ -71,8 +72,8 @@ namespace HyperCasual
                             return l.CompareTo(s);
                         }
 
-                        lVal = int.Parse(l1.Groups["n2"].Value);
-                        sVal = int.Parse(l2.Groups["n2"].Value);
+                        int.TryParse(l1.Groups["n2"].Value, out lVal);
+                        int.TryParse(l2.Groups["n2"].Value, out sVal);
 
                         if (lVal != sVal)
                         {
@@ -82,8 +83,9 @@ namespace HyperCasual
                 }
             }
 
-            // Every part of the first version matched, as in "2018.1" against "2018.1".
-            return 0;
+            // Every part of the first version matched, as in "2018.1" against "2018.1"; a second
+            // version with more parts, as in "2018.1" against "2018.1.1", is the larger.
+            return lFragment.Length < sFragment.Length ? -1 : 0;
         }
     }
 }

@@ -21,6 +21,14 @@ namespace Game.Tests
             return new AutoOverwriteValueStore(new KeyValueStoreRepository(storage).Get("Scores"));
         }
 
+        // Unity versions compare part by part, a plain number against one with a letter too.
+        [Fact]
+        public void UnityVersionsCompareAPlainPartWithALetteredOne()
+        {
+            Assert.True(HyperCasual.HyperCasualVersion.CompareUnityVersions("2018.3", "2018.2f1") > 0);
+            Assert.True(HyperCasual.HyperCasualVersion.CompareUnityVersions("2018.1.9f", "2018.1.9f2") < 0);
+        }
+
         [Fact]
         public void ValueStoreKeepsTheHigherNumberAndSavesIt()
         {

@@ -48,6 +48,14 @@ namespace Game.Tests
             return root;
         }
 
+        // The skin record's saved fields.
+        [System.Serializable]
+        public class SavedSkins
+        {
+            public List<string> Selected = new List<string>();
+            public List<string> Used = new List<string>();
+        }
+
         static Achievement PlayTimes(int times)
         {
             return Asset<Achievement>(("type", Achievement.AchievementType.TotalGames), ("value", times));
@@ -98,6 +106,8 @@ namespace Game.Tests
             Assert.Equal("", dialog.GetComponentInChildren<Text>().text);
             Assert.Equal(new[] { "Car/Blue" }, changes);
 
+            // A saved skin of a part no group has any more is passed over.
+            HyperCasual.IOUtility.PlayerPrefs.SaveEncryptedObject("SkinDataKey", new SavedSkins { Selected = { "Boat/Old", "Car/Blue" } });
             Restart();
             RegisterSkins();
             Assert.Equal("Car/Blue", SkinManager.Instance.GetSelectedSkin("Car").FullName);

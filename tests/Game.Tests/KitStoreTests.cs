@@ -75,6 +75,7 @@ namespace Game.Tests
 
             var lines = TakeLines();
             Assert.StartsWith("open url: mailto:", lines[0]);
+            Assert.EndsWith("&body=Please%20tell%20us%20what%20you%20didn%27t%20like%3A%20", lines[0]);
             Assert.StartsWith("open url: market://details", lines[1]);
         }
 

@@ -80,13 +80,34 @@ namespace Game.Tests
                 {
                     TotalLoginDays = 5,
                     ContinuousLoginDays = 2,
-                    lastLongDateString = now.AddDays(-daysAgo).ToString(),
+                    lastLongDateString = now.AddDays(-daysAgo).ToString(System.Globalization.CultureInfo.InvariantCulture),
                 });
 
                 var users = UserDataManager.Instance;
                 Assert.True(users.Login());
                 Assert.False(users.Login());
                 Assert.Equal((total, run), (users.GetTotalLoginDays(), users.GetContinuousLoginDays()));
+            }
+        }
+
+        // The saved login date reads back after the device's date format changes.
+        [Fact]
+        public void TheLoginDateIsReadBackUnderAnotherDateFormat()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                Assert.True(UserDataManager.Instance.Login());
+
+                Restart();
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                Assert.False(UserDataManager.Instance.Login());
+                Assert.Equal(1, UserDataManager.Instance.GetTotalLoginDays());
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
             }
         }
 
@@ -120,9 +141,13 @@ namespace Game.Tests
 
             Restart();
             var again = PlayTimes(2);
-            RegisterAchievements(again);
+            RegisterAchievements(null, again);
             Assert.True(AchievementManager.Instance.IsUnlocked(again));
             Assert.True(again.IsUnlocked);
+
+            // An asset saved with its own unlock text shows that text.
+            UnityEngine.JsonUtility.FromJsonOverwrite("{\"isUsedSpecialDescription\":true,\"howToUnlockText\":\"Find the key\"}", again);
+            Assert.Equal("Find the key", again.GetDescription());
         }
 
         [Fact]

@@ -365,6 +365,7 @@ namespace HyperCasual.Notification
 		{
 			reengagementConfig = null;
 			ApplicationStatusDetector.Instance.OnSuspend.RemoveListener (ScheduleReengagementNotifications);
+			ApplicationStatusDetector.Instance.OnResume.RemoveListener (HideAndCancelReengagementNotifications);
 
 			if (Debug.isDebugBuild && this.modeInDevelopmentBuild == Mode.DefaultJson) {
 				var remoteConfig = JsonUtility.FromJson<ReengagementRemoteConfig> (this.defaultReengagementRemoteConfigJson);
@@ -389,9 +390,7 @@ namespace HyperCasual.Notification
 			if (!isForCheck) {
 				this.reengagementConfig = config;
 				ApplicationStatusDetector.Instance.OnSuspend.AddListener (ScheduleReengagementNotifications);
-				ApplicationStatusDetector.Instance.OnResume.AddListener (_ => {
-					HideAndCancelReengagementNotifications ();
-				});
+				ApplicationStatusDetector.Instance.OnResume.AddListener (HideAndCancelReengagementNotifications);
 				InitUTNotifications (() => {
 					Manager.Instance.SetPushNotificationsEnabled (true);
 				});
@@ -423,6 +422,11 @@ namespace HyperCasual.Notification
 
 			IOUtility.PlayerPrefs.SaveEncryptedInt (ReengagementRemoteConfigKey, notificationId);
 			this.ShowLogFormat ("Schedule and save {0} notifications in total.", notificationId);
+		}
+
+		private void HideAndCancelReengagementNotifications (TimeSpan suspended)
+		{
+			HideAndCancelReengagementNotifications ();
 		}
 
 		private void HideAndCancelReengagementNotifications ()

@@ -239,9 +239,9 @@ namespace HyperCasual.StageSystem {
 				scoreSet.bestScore          = score;
 				scoreSet.lastContinueCount  = continueCount;
 				scoreSet.totalContinueCount = continueCount;
-				// A clear that creates the record returns false, since isBestScore is only set in
-				// the comparer branch.
+				// A clear that creates the record is the first best score.
 				scoreSet.isStartStageCalled = false;
+				isBestScore                 = true;
 			}
 
 			store.SetMultiKeysScope(() => { store.Set(key, scoreSet); });

@@ -97,7 +97,7 @@ namespace HyperCasual.Storages {
 		public void Set<T>(string key, T value) {
 			// E.g. 42 becomes "42", while a ScoreSet becomes JSON text.
 			if (typeof(T).IsPrimitive || typeof(T) == typeof(string)) {
-				keyValues[key] = value.ToString();
+				keyValues[key] = value?.ToString();
 			}
 			else {
 				keyValues[key] = JsonUtility.ToJson(value);

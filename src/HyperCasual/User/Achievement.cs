@@ -34,6 +34,7 @@ namespace HyperCasual.User
 
         [SerializeField]
         private AchievementType type;
+        [SerializeField]
         private bool isUsedSpecialDescription;
         [SerializeField]
         private Calculator.CompareOperation compare = Calculator.CompareOperation.GreaterThanOrEqualTo;
@@ -67,8 +68,8 @@ namespace HyperCasual.User
         }
 
         /// <summary>
-        /// Equality uses only type, comparison and goal value, and it requires the exact same
-        /// runtime type.
+        /// Equality uses type, comparison, goal value and parameter name, as the key does, and it
+        /// requires the exact same runtime type.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -81,13 +82,13 @@ namespace HyperCasual.User
 
             return this.Type == other.Type
                 && this.Compare == other.Compare
-                && this.Value == other.Value;
+                && this.Value == other.Value
+                && this.paramName == other.paramName;
         }
         public override int GetHashCode()
         {
-            // XOR of the same three fields that Equals compares, so equal instances always hash
-            // alike.
-            return Type.GetHashCode() ^ Compare.GetHashCode() ^ Value.GetHashCode();
+            // XOR of the same fields that Equals compares, so equal instances always hash alike.
+            return Type.GetHashCode() ^ Compare.GetHashCode() ^ Value.GetHashCode() ^ (paramName?.GetHashCode() ?? 0);
         }
 
         /// <summary>

@@ -188,7 +188,10 @@ namespace HyperCasual.User
             // flag the serialized asset carried.
             foreach (var a in achievements)
             {
-                a.Lock();
+                if (a != null)
+                {
+                    a.Lock();
+                }
             }
 
             data = IOUtility.PlayerPrefs.LoadEncryptedObject<AchievementData>(AchievementDataKey);
@@ -204,7 +207,7 @@ namespace HyperCasual.User
                     // Matching is by GetKey, so changing an asset's type, comparison, goal or
                     // parameter changes its key and leaves its saved entry unmatched. Unmatched
                     // keys stay in the list.
-                    AchievementBase achievement = achievements.Where(a => a.GetKey() == unlocked).SingleOrDefault();
+                    AchievementBase achievement = achievements.Where(a => a != null && a.GetKey() == unlocked).SingleOrDefault();
                     if (achievement != null)
                     {
                         achievement.Unlock();
@@ -230,7 +233,10 @@ namespace HyperCasual.User
 
             foreach (var a in achievements)
             {
-                a.Lock();
+                if (a != null)
+                {
+                    a.Lock();
+                }
             }
         }
 

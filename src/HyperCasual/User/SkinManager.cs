@@ -194,6 +194,10 @@ namespace HyperCasual.User
             {
                 var part = Skin.GetPart(skinFullName);
                 var group = GetSkinGroup(part);
+                if (group == null)
+                {
+                    continue;
+                }
                 foreach (var skin in group.Skins)
                 {
                     skin.IsSelected = skin.FullName == skinFullName;
@@ -204,6 +208,10 @@ namespace HyperCasual.User
             {
                 var part = Skin.GetPart(skinFullName);
                 var group = GetSkinGroup(part);
+                if (group == null)
+                {
+                    continue;
+                }
                 foreach (var skin in group.Skins)
                 {
                     if (skin.FullName == skinFullName)

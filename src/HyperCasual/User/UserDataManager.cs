@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using HyperCasual.Utility;
@@ -47,8 +48,8 @@ namespace HyperCasual.User
 
             public UserData()
             {
-                firstLongDateString = DateTime.MinValue.ToString();
-                lastLongDateString = DateTime.MinValue.ToString();
+                firstLongDateString = DateTime.MinValue.ToString(CultureInfo.InvariantCulture);
+                lastLongDateString = DateTime.MinValue.ToString(CultureInfo.InvariantCulture);
                 ExtensionValueKeys = new List<string>();
                 ExtensionValues = new List<ExtensionValue>();
                 VirtualCoins = new List<VirtualCoin>();
@@ -58,11 +59,11 @@ namespace HyperCasual.User
             {
                 get
                 {
-                    return DateTime.Parse(firstLongDateString);
+                    return DateTime.Parse(firstLongDateString, CultureInfo.InvariantCulture);
                 }
                 set
                 {
-                    firstLongDateString = value.ToString();
+                    firstLongDateString = value.ToString(CultureInfo.InvariantCulture);
                 }
             }
 
@@ -70,11 +71,11 @@ namespace HyperCasual.User
             {
                 get
                 {
-                    return DateTime.Parse(lastLongDateString);
+                    return DateTime.Parse(lastLongDateString, CultureInfo.InvariantCulture);
                 }
                 set
                 {
-                    lastLongDateString = value.ToString();
+                    lastLongDateString = value.ToString(CultureInfo.InvariantCulture);
                 }
             }
 

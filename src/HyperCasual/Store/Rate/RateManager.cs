@@ -23,18 +23,18 @@ namespace HyperCasual.Store.Rate
 
             public RateData()
             {
-                changedStateDateTime = System.DateTime.MinValue.ToString();
+                changedStateDateTime = System.DateTime.MinValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             
             public System.DateTime ChangedStateDateTime
             {
                 get
                 {
-                    return System.DateTime.Parse(changedStateDateTime);
+                    return System.DateTime.Parse(changedStateDateTime, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 set
                 {
-                    changedStateDateTime = value.ToString();
+                    changedStateDateTime = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
             
@@ -155,7 +155,7 @@ namespace HyperCasual.Store.Rate
 
         public void OpenMailer(string subject, string body)
         {
-            var url = string.Format("mailto:{0}?subject={1}&body={2}", emailAdress, subject, body);
+            var url = string.Format("mailto:{0}?subject={1}&body={2}", emailAdress, System.Uri.EscapeDataString(subject), System.Uri.EscapeDataString(body));
             Application.OpenURL(url);
         }
 
