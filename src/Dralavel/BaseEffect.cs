@@ -123,6 +123,8 @@ namespace Dralavel
 			var mmgC = new ParticleSystem.MinMaxGradient ();
 			mmgC.mode = ParticleSystemGradientMode.Color;
 			mmgC.color = newColor;
+			var main = this.MyEffect.main;
+			main.startColor = mmgC;
 		}
 	}
 }

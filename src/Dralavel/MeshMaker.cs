@@ -80,6 +80,10 @@ namespace Dralavel
                 uvs.Add(new Vector2(1.0f, 0.0f));
             }
 
+			if (mesh != null)
+			{
+				Destroy(mesh);
+			}
 			mesh = new Mesh();
 		}
 
@@ -173,6 +177,7 @@ namespace Dralavel
 		{
 			meshCollider.sharedMesh = mesh;
 			meshCollider.convex = true;
+			meshCollider.enabled = true;
 		}
 	}
 }

@@ -44,6 +44,9 @@ namespace Dralavel
         {
             base.OnActivate();
 
+            isShown = false;
+            window.Hide();
+
             foreach (var list in iconList)
             {
                 list.Hide();

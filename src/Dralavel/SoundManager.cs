@@ -145,6 +145,10 @@ namespace Dralavel
             {
                 audio.ResistTarget(trackingTarget);
             }
+            else
+            {
+                audio.ReleaseTarget();
+            }
 
             return audio;
         }
@@ -310,6 +314,17 @@ namespace Dralavel
                 tracker.UpdateIsTrack(true);
 
                 tracker.enabled = true;
+            }
+
+            /// <summary>
+            /// A source reused for a sound with no target stops following the last one.
+            /// </summary>
+            public void ReleaseTarget()
+            {
+                if (tracker != null)
+                {
+                    tracker.enabled = false;
+                }
             }
 
             /// <summary>

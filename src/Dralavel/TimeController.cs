@@ -44,6 +44,11 @@ namespace Dralavel
         {
             currentTimeScale = baseTimeScale;
 
+            if (cor != null)
+            {
+                StopCoroutine(cor);
+            }
+
             SyncTimeScale();
         }
 
@@ -58,6 +63,11 @@ namespace Dralavel
         /// <param name="decrement"></param>
         public void SlowTimeScale(float decrement)
         {
+            if (cor != null)
+            {
+                StopCoroutine(cor);
+            }
+
             currentTimeScale = currentTimeScale - decrement;
 
             if (currentTimeScale < 0.01f)
@@ -74,6 +84,11 @@ namespace Dralavel
         /// <param name="increment"></param>
         public void RapidTimeScale(float increment)
         {
+            if (cor != null)
+            {
+                StopCoroutine(cor);
+            }
+
             currentTimeScale = currentTimeScale + increment;
 
             SyncTimeScale();

@@ -46,22 +46,22 @@ namespace Dralavel
             }
 
             uint num = Next();
-            int x = GetDigit(num, id);
+            uint x = GetDigit(num, id);
 
-            return x % max;
+            return (int)(x % (uint)max);
         }
 
-        private int GetDigit(uint num, int digitNum)
+        /// <summary>
+        /// digitNum桁目から上の値を返す
+        /// </summary>
+        private uint GetDigit(uint num, int digitNum)
         {
-            var n = num / 10;
-            digitNum--;
-
             if (digitNum <= 0)
             {
-                return (int)(n % 10);
+                return num;
             }
 
-            return GetDigit(n, digitNum);
+            return GetDigit(num / 10, digitNum - 1);
         }
     }
 }

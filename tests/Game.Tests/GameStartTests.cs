@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -72,6 +73,23 @@ namespace Game.Tests
             var again = Run(new GameHost(1), "screen");
             Assert.Equal(new[] { 2, coins }, new[] { World(again)[0], World(again)[3] });
             Assert.Contains("SkinButton", again);
+        }
+
+        // The framework's effects take the colour they are given, and its random numbers cover the
+        // whole range asked for, each id drawing its own.
+        [Fact]
+        public void AnEffectTakesItsColourAndRandomNumbersCoverTheirRange()
+        {
+            var effect = new GameObject("Effect", typeof(ParticleSystem)).AddComponent<Dralavel.BaseEffect>();
+            effect.UpdateColor(Color.gray);
+            Assert.Equal(Color.gray, effect.MyEffect.main.startColor.color);
+
+            var first = new Dralavel.Xorshift(7);
+            var second = new Dralavel.Xorshift(7);
+            var draws = Enumerable.Range(0, 200).Select(_ => (first.GetRand(100, 1), second.GetRand(100, 2))).ToList();
+            Assert.Contains(draws, d => d.Item1 >= 10);
+            Assert.Contains(draws, d => d.Item1 != d.Item2);
+            Assert.All(draws, d => Assert.InRange(d.Item1, 0, 99));
         }
     }
 }
