@@ -50,6 +50,7 @@ public class TutorialStop : Road
 
     protected override void OnActivate()
     {
+        base.OnActivate();
         roadLength *= 0.8f;
     }
 }
