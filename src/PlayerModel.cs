@@ -380,8 +380,8 @@ public class PlayerModel : ActorModel
 
     /// <summary>
     /// Adds frame time to a timer and passes progress clamped to 0..1, through the curve when one is
-    /// given, to action on each step, so the last call gets the value at 1; onFinish runs only after that, and a coroutine stopped
-    /// early never calls it.
+    /// given, to action on each step, so the last call gets the value at 1; onFinish runs only
+    /// after that, and a coroutine stopped early never calls it.
     /// </summary>
     protected IEnumerator DoCoroutine(float duration, AnimationCurve animationCurve, Action<float> action, Action onFinish)
     {
