@@ -44,12 +44,7 @@ namespace Dralavel
         {
             currentTimeScale = baseTimeScale;
 
-            if (cor != null)
-            {
-                StopCoroutine(cor);
-            }
-
-            SyncTimeScale();
+            UpdateTimeScale(currentTimeScale);
         }
 
         private void SyncTimeScale()
@@ -63,11 +58,6 @@ namespace Dralavel
         /// <param name="decrement"></param>
         public void SlowTimeScale(float decrement)
         {
-            if (cor != null)
-            {
-                StopCoroutine(cor);
-            }
-
             currentTimeScale = currentTimeScale - decrement;
 
             if (currentTimeScale < 0.01f)
@@ -75,7 +65,7 @@ namespace Dralavel
                 currentTimeScale = 0.01f;
             }
 
-            SyncTimeScale();
+            UpdateTimeScale(currentTimeScale);
         }
 
         /// <summary>
@@ -84,14 +74,9 @@ namespace Dralavel
         /// <param name="increment"></param>
         public void RapidTimeScale(float increment)
         {
-            if (cor != null)
-            {
-                StopCoroutine(cor);
-            }
-
             currentTimeScale = currentTimeScale + increment;
 
-            SyncTimeScale();
+            UpdateTimeScale(currentTimeScale);
         }
 
         private void UpdateTimeScale(AnimationCurve animationCurve, float currentRate)
