@@ -20,20 +20,20 @@ public class House : MapObject {
     }
 
     private void UpdateModel() {
-        GameObject fishi = Instantiate(prefab);
-        fishi.name = "Model";
-        fishi.tag = "Obstacle";
-        fishi.layer = LayerMask.NameToLayer("Obstacle");
-        fishi.transform.SetParent(transform);
-        fishi.transform.localScale = initScale;
-        fishi.transform.rotation = Quaternion.Euler(0, -90, 0);
-        var col = fishi.AddComponent<BoxCollider>();
+        GameObject model = Instantiate(prefab);
+        model.name = "Model";
+        model.tag = "Obstacle";
+        model.layer = LayerMask.NameToLayer("Obstacle");
+        model.transform.SetParent(transform);
+        model.transform.localScale = initScale;
+        model.transform.rotation = Quaternion.Euler(0, -90, 0);
+        var col = model.AddComponent<BoxCollider>();
         // Unity sizes a newly added BoxCollider to the model's bounds, so the 0.01 trim applies to
         // that fitted size.
         Vector3 size = col.size;
         size.x -= 0.01f;
         col.size = size;
         col.isTrigger = true;
-        fishi.AddComponent<MapModel>();
+        model.AddComponent<MapModel>();
     }
 }
