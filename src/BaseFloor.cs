@@ -99,7 +99,7 @@ public abstract class BaseFloor : MapObject
 
     protected virtual void Place(LevelTable.Floor floorInfo)
     {
-        float playerRadius = roadWidth * 0.5f;
+        float halfWidth = roadWidth * 0.5f;
         Vector3 nextPos = Vector3.zero;
         if (PrevFloor == null)
         {
@@ -112,7 +112,7 @@ public abstract class BaseFloor : MapObject
             // Each half-width is tilted by its own piece's slope, so the pieces meet at their
             // shared edge. Example: with roadWidth 4 and both slopes 0, diffVec is
             // (0,0,2)+(0,0,2), which puts the centres exactly one width apart.
-            Vector3 diffVec =  Quaternion.Euler(PrevFloor.SlopeAngle, 0, 0) * Vector3.forward * playerRadius + Quaternion.Euler(slopeAngle, 0, 0) * Vector3.forward * playerRadius;
+            Vector3 diffVec =  Quaternion.Euler(PrevFloor.SlopeAngle, 0, 0) * Vector3.forward * halfWidth + Quaternion.Euler(slopeAngle, 0, 0) * Vector3.forward * halfWidth;
             nextPos = PrevFloor.EndPos + diffVec;
         }
         MoveWorldPos(nextPos);
@@ -124,8 +124,7 @@ public abstract class BaseFloor : MapObject
             // forward one width ahead, then swung to its new heading.
             if (horizontalAngle != 0 || PrevFloor.HorizontalAngle != 0)
             {
-                Vector3 forward = PrevFloor.Forward;
-                transform.forward = forward;
+                transform.forward = PrevFloor.Forward;
                 MoveWorldPos(PrevFloor.EndPos + (Forward * roadWidth));
                 int angle = horizontalAngle - PrevFloor.HorizontalAngle;
                 if (angle != 0)
@@ -139,7 +138,7 @@ public abstract class BaseFloor : MapObject
                 }
                 // The slope change is a tilt about the centre of the back edge, around the piece's
                 // own right axis. The back edge stays put while the front lifts or drops.
-                MyTrans.RotateAround(MyWorldPos - (Forward * playerRadius), MyTrans.right, slopeAngle - PrevFloor.SlopeAngle);
+                MyTrans.RotateAround(MyWorldPos - (Forward * halfWidth), MyTrans.right, slopeAngle - PrevFloor.SlopeAngle);
                 if (angle != 0)
                 {
                     // A generated mesh covers the wedge that opens between the two pieces on a
@@ -166,9 +165,7 @@ public abstract class BaseFloor : MapObject
 	/// </summary>
 	public virtual Vector3 UpdateForward(float interval, Transform playerTrans)
     {
-        Vector3 lerpTargetPos = transform.forward;
-
-        return Vector3.Lerp(playerTrans.forward, lerpTargetPos, interval * 4);
+        return Vector3.Lerp(playerTrans.forward, transform.forward, interval * 4);
     }
 
     /// <summary>
@@ -179,8 +176,7 @@ public abstract class BaseFloor : MapObject
     /// </summary>
     public virtual bool IsReached(Transform playerTrans)
     {
-        Vector3 targetPos = Vector3.zero;
-        targetPos = NextFloor != null ? NextFloor.MyWorldPos : MyWorldPos; 
+        Vector3 targetPos = NextFloor != null ? NextFloor.MyWorldPos : MyWorldPos; 
 
         float diff = (targetPos - (-Forward * roadWidth * 0.5f) - playerTrans.position).magnitude;
         if (diff < prevDiff)
