@@ -17,11 +17,8 @@ public class Highway : SideRoad {
     }
 
     private void UpdateState() {
-        foreach (Transform v in pillerParent) {
-            var rendr = v.GetComponent<Renderer>();
-            var mat = rendr.sharedMaterial;
-            mat = EnvironmentManager.Instance.TreeMat;
-            v.GetComponent<Renderer>().sharedMaterial = mat;
+        foreach (Transform pillar in pillerParent) {
+            pillar.GetComponent<Renderer>().sharedMaterial = EnvironmentManager.Instance.TreeMat;
         }
     }
 
