@@ -28,13 +28,13 @@ public class HorizontalRoad : BilliardsRoad {
 
         // ブラックボード☆mk2
         var meshMakerObj = ObjectPutter.Instance.PutObject(SpawnerType.MeshMaker);
-        MeshMaker next = meshMakerObj.GetComponent<MeshMaker>();
+        MeshMaker meshMaker = meshMakerObj.GetComponent<MeshMaker>();
 
         // Starting at the origin keeps the curve points relative until the mesh is moved at the
         // end.
         meshMakerObj.transform.position = Vector3.zero;
 
-        next.UpdateDirect(isClockwise);
+        meshMaker.UpdateDirect(isClockwise);
 
         // 前詰め床との距離を元に前詰め床までの平面長を計算してそれを使う
         // 本来であれば直線と円弧の長さを計算して同じ長さだけの前詰めにすればいいのだが，計算が面倒なので省略
@@ -76,7 +76,7 @@ public class HorizontalRoad : BilliardsRoad {
         List<MeshInfo> meshInfoList = new List<MeshInfo>();
         for (int w_i = 0; w_i <= wayPointNum; ++w_i) {
             //真っ直ぐでも何でもベジエ曲線が引かれ，ベジエ曲線から道を作る
-            float wayPointProg = Mathf.Clamp01((float)w_i / (float)wayPointNum);
+            float wayPointProg = Mathf.Clamp01((float)w_i / wayPointNum);
             Vector3 outSide = DralavelMath.CalcBezierPos(bezier_PosList_A, wayPointProg);
             Vector3 innerSide = DralavelMath.CalcBezierPos(bezier_PosList_B, wayPointProg);
             Vector3 center = Vector3.Lerp(innerSide, outSide, 0.5f);
@@ -98,13 +98,13 @@ public class HorizontalRoad : BilliardsRoad {
             
             meshInfoList.Add(meshInfo);
         }
-        next.MakeMesh(meshInfoList, EnvironmentManager.Instance.PlayerRoadMat, false);
+        meshMaker.MakeMesh(meshInfoList, EnvironmentManager.Instance.PlayerRoadMat, false);
         
         //ミラー床が見えないようにちゃんと作らんとね
         var next_transform_pos = prevFloorPos + Quaternion.Euler(0, 45 * (isClockwise ? 1.0f : -1.0f), 0) *
                            prevFloorForward * (roadWidth * 0.5f) * Mathf.Sqrt(2) + -prevFloorForward * 0.2f * new_k;
         meshMakerObj.transform.position = next_transform_pos + Vector3.up * 0.03f;// Y座標+0.03で見た目クリア
         // The mesh is recorded in the inherited list of filler meshes.
-        meshMakerList.Add(next);
+        meshMakerList.Add(meshMaker);
     }
 }
