@@ -5,12 +5,8 @@ public class ForwardCoinSpawner : CoinSpawner
 {
     protected override void PutCoin(BaseFloor myFloor)
     {
-        var pos = myFloor.MyWorldPos + Vector3.up;
+        var coinPos = myFloor.MyWorldPos + Vector3.up;
         var forward = myFloor.Forward;
-
-        float pivot = 2.5f;
-
-        var waitPos = pos;
 
         for (int i = 0; i < maxPutCount; i++)
         {
@@ -23,10 +19,10 @@ public class ForwardCoinSpawner : CoinSpawner
 
             var coin = ObjectPutter.Instance.PutObject(SpawnerType.Coin).GetComponent<Coin>();
 
-            coin.transform.position = waitPos;
+            coin.transform.position = coinPos;
             coin.Activate(this, type);
 
-            waitPos += forward * pivot;
+            coinPos += forward * coinInterval;
         }
     }
 }
