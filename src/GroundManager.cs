@@ -30,7 +30,7 @@ public class GroundManager : SingletonMonoBehaviour<GroundManager> {
         Vector3 eulerAngles = baseFloor.transform.eulerAngles;
         // Holds the floor's X Euler angle in degrees. Only this pitch is copied; yaw and roll stay
         // zero.
-        float tan = eulerAngles.x;
+        float pitch = eulerAngles.x;
         // The offset is read before the flag flips, so each stripe colour always pairs with the
         // same depth.
         float downVal = stripedPattern ? -1.95f : -1.9f; // 謎法則
@@ -40,7 +40,7 @@ public class GroundManager : SingletonMonoBehaviour<GroundManager> {
             case SideType.Ground:
                 retSide = ObjectPutter.Instance.PutObject(SpawnerType.Ground).GetComponent<BaseSide>();
                 retSide.transform.position = startPos;
-                retSide.transform.localRotation = Quaternion.Euler(Vector3.right * tan);
+                retSide.transform.localRotation = Quaternion.Euler(Vector3.right * pitch);
                 // Translate defaults to the piece's own space. With an unrotated manager, this
                 // sinks the piece along its own tilted up axis.
                 retSide.transform.Translate(transform.up * downVal);
@@ -50,7 +50,7 @@ public class GroundManager : SingletonMonoBehaviour<GroundManager> {
             case SideType.MapObjGround:
                 retSide = ObjectPutter.Instance.PutObject(SpawnerType.Ground).GetComponent<BaseSide>();
                 retSide.transform.position = startPos;
-                retSide.transform.localRotation = Quaternion.Euler(Vector3.right * tan);
+                retSide.transform.localRotation = Quaternion.Euler(Vector3.right * pitch);
                 retSide.transform.Translate(transform.up * downVal);
                 UpdateColor(retSide.transform);
                 stripedPattern = !stripedPattern;
@@ -64,12 +64,12 @@ public class GroundManager : SingletonMonoBehaviour<GroundManager> {
             case SideType.Road:
                 retSide = ObjectPutter.Instance.PutObject(SpawnerType.SideRoad).GetComponent<BaseSide>();
                 retSide.transform.position = startPos;
-                retSide.transform.localRotation = Quaternion.Euler(Vector3.right * tan);
+                retSide.transform.localRotation = Quaternion.Euler(Vector3.right * pitch);
                 break;
             case SideType.Train:
                 retSide = ObjectPutter.Instance.PutObject(SpawnerType.RailRoad).GetComponent<BaseSide>();
                 retSide.transform.position = startPos;
-                retSide.transform.localRotation = Quaternion.Euler(Vector3.right * tan);
+                retSide.transform.localRotation = Quaternion.Euler(Vector3.right * pitch);
                 break;
             case SideType.Highway:
                 retSide = ObjectPutter.Instance.PutObject(SpawnerType.HighwayRoad).GetComponent<BaseSide>();
@@ -164,14 +164,14 @@ public class GroundManager : SingletonMonoBehaviour<GroundManager> {
                 // probes the same spot.
                 if (!ObjectSearcher.HasObjectInBox(objPos + Vector3.up * 2, Vector3.one * 0.1f, Vector3.down, 8,
                         LayerMask.GetMask("Floor"))) {
-                    var next = ObjectPutter.Instance.PutObject(SpawnerType.Tree).GetComponent<Tree>();
-                    next.ShowTree(rnd);
+                    var tree = ObjectPutter.Instance.PutObject(SpawnerType.Tree).GetComponent<Tree>();
+                    tree.ShowTree(rnd);
                     // Moves half the tree's width before placing and half after, so trees touch.
                     // For example, a 1.2-wide tree is centred 0.6 from the cursor, and the cursor
                     // ends 1.2 further on.
-                    objPos.x += next.CurrentSize.x / 2;
-                    next.MoveWorldPos(objPos);
-                    objPos.x += next.CurrentSize.x / 2;
+                    objPos.x += tree.CurrentSize.x / 2;
+                    tree.MoveWorldPos(objPos);
+                    objPos.x += tree.CurrentSize.x / 2;
                 }
             }
         }
@@ -187,11 +187,11 @@ public class GroundManager : SingletonMonoBehaviour<GroundManager> {
             } else {
                 if (!ObjectSearcher.HasObjectInBox(objPos + Vector3.up * 2, Vector3.one * 0.1f, Vector3.down, 8,
                         LayerMask.GetMask("Floor"))) {
-                    var next = ObjectPutter.Instance.PutObject(SpawnerType.Tree).GetComponent<Tree>();
-                    next.ShowTree(rnd);
-                    objPos.x -= next.CurrentSize.x / 2;
-                    next.MoveWorldPos(objPos);
-                    objPos.x -= next.CurrentSize.x / 2;
+                    var tree = ObjectPutter.Instance.PutObject(SpawnerType.Tree).GetComponent<Tree>();
+                    tree.ShowTree(rnd);
+                    objPos.x -= tree.CurrentSize.x / 2;
+                    tree.MoveWorldPos(objPos);
+                    objPos.x -= tree.CurrentSize.x / 2;
                 }
             }
         }
