@@ -6,7 +6,6 @@ public class CrashEffect : BaseEffect
     public override void PlayEffect<T>(T param)
     {
         var main = MyEffect.main;
-        var startSize = main.startSize;
 
         var grad = (Gradient)(object)param;
 

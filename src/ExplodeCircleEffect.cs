@@ -13,8 +13,7 @@ public class ExplodeCircleEffect : BaseEffect
         var main = MyEffect.main;
         var startSize = main.startSize;
 
-        var grad = param;
-        startSize.constant = (float)(object)grad;
+        startSize.constant = (float)(object)param;
         main.startSize = startSize;
 
         this.Play();
