@@ -8,7 +8,7 @@ public class CurrentProgressText : TextParts
         base.OnActivate();
 
         var rate = (StageManager.Instance as ThisStageManager).ProgressRate * 100f;
-        var min = Mathf.FloorToInt(rate);
-        UpdateText(min + LanguageTranslater.Loc("continue.completed"));
+        var percent = Mathf.FloorToInt(rate);
+        UpdateText(percent + LanguageTranslater.Loc("continue.completed"));
     }
 }
