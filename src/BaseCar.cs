@@ -91,7 +91,6 @@ public class BaseCar : Obstacle
 		// With no entry for this spawner type, or no colour variations, the current texture stays.
 		if (info == null) return;
 		if (!info.HasColorVariation) return;
-		var newMat = info.GetRandomTexture();
-		mapModel.UpdateMaterialTexture(newMat);
+		mapModel.UpdateMaterialTexture(info.GetRandomTexture());
 	}
 }

@@ -21,8 +21,7 @@ public class ContinueSystem : MonoBehaviour
                 return;
             }
 
-            var current = timeLimit - Time.unscaledTime;
-            onCountDown(current);
+            onCountDown(timeLimit - Time.unscaledTime);
         }
     }
 

@@ -17,8 +17,7 @@ public class CurrentCoinText : TextParts
     {
         base.OnActivate();
 
-        var current = MoneyManager.Instance.CurrentAmount;
-        UpdateText(current + string.Empty);
+        UpdateText(MoneyManager.Instance.CurrentAmount + string.Empty);
     }
 
     private void UpdateAmount(long current)
