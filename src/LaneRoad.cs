@@ -21,19 +21,18 @@ public class LaneRoad : BaseFloor {
 
 
 	protected override Vector3 GetMaxPos(bool isRight, bool isShift = true){
-		Vector3 addPos = MyWorldPos + Vector3.up * 0.02f;
 		// Both arguments are ignored. The spawn point is 0.02 above the road and 1.5 lane lengths
 		// back along Forward, for example 15 units back when laneLength is 10.
-		return addPos - Forward * laneLength * 3 * 0.5f;
+		return MyWorldPos + Vector3.up * 0.02f - Forward * laneLength * 3 * 0.5f;
 	}
 
 
 	protected override void SpawnObstacle(SpawnerType type, Vector3 spawnPos, bool isRight, float distance, float speedRate = 1){
 
-		var ro = Dralavel.SingletonMonoBehaviour<ObjectPutter>.Instance.PutObject(type).GetComponent<Obstacle> ();
-		ro.MoveWorldPos (spawnPos);
-		ro.transform.forward = Forward;
-		ro.Init (this, distance, speedRate);
+		var obstacle = Dralavel.SingletonMonoBehaviour<ObjectPutter>.Instance.PutObject(type).GetComponent<Obstacle> ();
+		obstacle.MoveWorldPos (spawnPos);
+		obstacle.transform.forward = Forward;
+		obstacle.Init (this, distance, speedRate);
 	}
 
 
