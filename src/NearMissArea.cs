@@ -17,8 +17,7 @@ public class NearMissArea : MonoBehaviour
         if (coll.CompareTag("Obstacle") && playerProvider.MyState != ActorState.State.Ignore)
         {
             var score =SingletonMonoBehaviour<LevelManager>.Instance.CurrentAddScore;
-            var point = coll.transform.position;
-            point = coll.ClosestPoint(transform.position);
+            var point = coll.ClosestPoint(transform.position);
             var x = point.x;
             // Keeps the score popup at least 1 unit sideways from the area: with the area at x 0,
             // a point at 0.4 moves to 2.4 and one at -0.5 moves to -2.5.
