@@ -45,13 +45,13 @@ public class ColorButtonSpawner : Spawner
                 color.a = 1f;
             }
 
-            var c = Spawn().GetComponent<ColorChangeButton>();
-            c.Prepare(i, color, isUnlock);
-            c.Activate();
+            var button = Spawn().GetComponent<ColorChangeButton>();
+            button.Prepare(i, color, isUnlock);
+            button.Activate();
 
-            if (c.onTapAction.IsNullOrEmpty())
+            if (button.onTapAction.IsNullOrEmpty())
             {
-                c.onTapAction += OnChangeColor;
+                button.onTapAction += OnChangeColor;
             }
         }
     }
