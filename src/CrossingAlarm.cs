@@ -24,8 +24,7 @@ public class CrossingAlarm : MapObject
         base.Awake();
         this.lamp = GetComponent<Lamp>();
 
-        var parent = this.transform.parent;
-        trainRoad = parent.GetComponent<ITrainRoad>();
+        trainRoad = this.transform.parent.GetComponent<ITrainRoad>();
     }
 
     protected override void OnActivate()

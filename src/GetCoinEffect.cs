@@ -19,9 +19,7 @@ public class GetCoinEffect : uGUIParts
     {
         for (int i = 0; i < 15; i++)
         {
-            var obj = spawner.Spawn().GetComponent<ImageParts>();
-
-            PlayAnimation(obj, MyAnchoredPos);
+            PlayAnimation(spawner.Spawn().GetComponent<ImageParts>(), MyAnchoredPos);
         }
     }
 

@@ -42,8 +42,8 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager>
 	public int CurrentAddScore {
 		get
 		{
-			const int lotLevel = 999;
-			return Mathf.Min (ShownCurrentLevel, lotLevel);
+			const int maxAddScore = 999;
+			return Mathf.Min (ShownCurrentLevel, maxAddScore);
 		}
 
     }
