@@ -21,20 +21,20 @@ public class BigCoinSpawner : CoinSpawner
         if (myFloor.MySpawnerType == SpawnerType.River) {
             startPos += Vector3.up * 0.5f;
         }
-        Vector3 nextPos = myFloor.Forward;
+        Vector3 floorForward = myFloor.Forward;
         //上りの場合
-        Vector3 dir = nextPos;
+        Vector3 dir = floorForward;
         dir.y = 0;
         float dist = 0;
         // The arc's heading is the floor's forward averaged with world forward, and its launch
         // angle comes from that vector's z and y components.
-        Vector3 firstDir = (nextPos + Vector3.forward).normalized;
+        Vector3 firstDir = (floorForward + Vector3.forward).normalized;
         float firstDegree = DralavelMath.VecToDeg(new Vector2(firstDir.z, firstDir.y));
         Vector3 firstDirNoHeight = firstDir;
         firstDirNoHeight.y = 0;
         float firstAxis = GetMaxHeightHorizontalPos(v0, firstDegree);
         //下りの場合
-        Vector3 directDir = (nextPos + Vector3.forward).normalized;
+        Vector3 directDir = (floorForward + Vector3.forward).normalized;
         float degree = DralavelMath.VecToDeg(new Vector2(directDir.z, directDir.y));
         Vector3 directDirNoHeight = directDir;
         directDirNoHeight.y = 0;

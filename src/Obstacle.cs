@@ -95,8 +95,8 @@ public class Obstacle : MapObject
         this.IsKinematic = true;
         this.currentSpeed = this.speed * speedRate;
 
-        var worldRot = floor.transform.localEulerAngles;
-        UpdateWorldRotation(this.transform.eulerAngles + this.transform.InverseTransformDirection(Vector3.right) * worldRot.x);
+        var floorAngles = floor.transform.localEulerAngles;
+        UpdateWorldRotation(this.transform.eulerAngles + this.transform.InverseTransformDirection(Vector3.right) * floorAngles.x);
     }
     /// <summary>
     /// At 30 units per second and a 0.02 s step, the car moves 0.6 per step, so the 33-unit limit
