@@ -19,7 +19,7 @@ public class PlayerProvider : ActorProvider
     PlayerTail playerTail;
     PlayerCollider playerCollider;
 
-    bool prevState;
+    bool prevIsFloor;
     bool prevIsAir;
 
     Coroutine jumpCor;
@@ -185,9 +185,9 @@ public class PlayerProvider : ActorProvider
         var isFloor = ObjectSearcher.RaycastHit(ObjectSearcher.Form.Sphere, pos + Vector3.back * 0.37f, size, Vector3.down, 0.72f, LayerMask.GetMask("Floor")) != null ||
             ObjectSearcher.RaycastHit(ObjectSearcher.Form.Sphere, pos + Vector3.forward * 0.37f, size, Vector3.down, 0.72f, LayerMask.GetMask("Floor")) != null;
 
-        if (prevState != isFloor || prevIsAir != IsAir) {
+        if (prevIsFloor != isFloor || prevIsAir != IsAir) {
 
-            prevState = isFloor;
+            prevIsFloor = isFloor;
             prevIsAir = IsAir;
 
             if(IsAir == true && isFloor == true) {
