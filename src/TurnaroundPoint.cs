@@ -53,18 +53,18 @@ public class TurnaroundPoint : MonoBehaviour
         {
             ExitPlayer = true;
 
-            var core = ((ThisGameManager)Dralavel.SingletonMonoBehaviour<Dralavel.GameManager>.Instance).Player;
+            var player = ((ThisGameManager)Dralavel.SingletonMonoBehaviour<Dralavel.GameManager>.Instance).Player;
 
             if (isStart)
             {
-                core.GetComponent<PlayerMover>().SkipFloor(myFloor);
+                player.GetComponent<PlayerMover>().SkipFloor(myFloor);
             }
 
             playerTrans = coll.transform;
 
             // A player that is not Operational has its actual entry pose recorded; an Operational
             // one keeps the pose that SetEnter set.
-            if (core.MyState != Dralavel.ActorState.State.Operational)
+            if (player.MyState != Dralavel.ActorState.State.Operational)
             {
                 startPos = playerTrans.position;
                 startDirect = playerTrans.forward;
