@@ -35,7 +35,7 @@ public class Roundabout : BilliardsRoad
 	{
 		startAngle = floorInfo.freeParam1;
 		endAngle = floorInfo.freeParam2;
-		float obstacleType = floorInfo.freeParam3;
+		float obstacleSpeedRate = floorInfo.freeParam3;
 
 		float harfRoad = roadWidth / 2f;
 
@@ -74,7 +74,7 @@ public class Roundabout : BilliardsRoad
 		var obstacleSpawnerTrans = Dralavel.SingletonMonoBehaviour<ObjectPutter>.Instance.PutObject (Dralavel.SpawnerType.ObstacleSpawner);
 		obstacleSpawnerTrans.SetPositionAndRotation (obstaclePosTrans.position, obstaclePosTrans.rotation);
 		this.obstacleSpawner = obstacleSpawnerTrans.GetComponent<ObstacleSpawner> ();
-		this.obstacleSpawner.Activate (this, obstacleType, () => UnityEngine.Random.Range (1f, 3f), false);
+		this.obstacleSpawner.Activate (this, obstacleSpeedRate, () => UnityEngine.Random.Range (1f, 3f), false);
 
 		startObstacleTurnaroundPoint.transform.position = GetRoundPoint (startAngle + 180, radius + 2);
 		var turnPoints = GetWayPoints (GetRoundPoint(startAngle+180, radius +2), startAngle + 180, endAngle + 180, 0.5f);
