@@ -208,7 +208,7 @@ public class SkinDataManager : SingletonMonoBehaviour<SkinDataManager>
         return skinSave;
     }
 
-    public bool HasLookingColor()
+    public bool HasLockedColor()
     {
         var list = CurrentSkinSaveData.unlockList;
 
