@@ -113,7 +113,7 @@ public class PlayerMover : ActorMover
 
         if (IsPushing()) {
             var rate = pushInfo.animeCurve.Evaluate(Mathf.Clamp01(timer / pushInfo.duration));
-            currentSpeed = Mathf.Lerp(currentMaxSpeed , (float)baseMaxSpeed, rate);
+            currentSpeed = Mathf.Lerp(currentMaxSpeed , baseMaxSpeed, rate);
 
         } else {
 
@@ -273,12 +273,12 @@ public class PlayerMover : ActorMover
                 nextAngle.x = (nextAngle.x % 360) - 360f;
             }
 
-            var tempAngle = transform.eulerAngles;
-            if (180f < tempAngle.x) {
-                tempAngle.x = (tempAngle.x % 360) - 360f;
+            var currentAngle = transform.eulerAngles;
+            if (180f < currentAngle.x) {
+                currentAngle.x = (currentAngle.x % 360) - 360f;
             }
 
-            transform.rotation = Quaternion.Euler(Vector3.Lerp(tempAngle, nextAngle, Time.deltaTime * 5));
+            transform.rotation = Quaternion.Euler(Vector3.Lerp(currentAngle, nextAngle, Time.deltaTime * 5));
         }
     }
 
@@ -306,7 +306,7 @@ public class PlayerMover : ActorMover
             }
         }
 
-        rb.MovePosition(rb.position + moveVec * (float)baseMaxSpeed * interval);
+        rb.MovePosition(rb.position + moveVec * baseMaxSpeed * interval);
     }
     void Stop(float interval) {
 
@@ -334,9 +334,9 @@ public class PlayerMover : ActorMover
 
         if(provider.MyState != ActorState.State.Goal) {
 
-            var nextZ = (int)transform.position.z - oldPositionZ;
+            var movedZ = (int)transform.position.z - oldPositionZ;
 
-            if (nextZ >= addScoreDistance) {
+            if (movedZ >= addScoreDistance) {
                 oldPositionZ = (int)transform.position.z;
 
                 SingletonMonoBehaviour<ScoreManager>.Instance.Increase(addScoreValue);
