@@ -131,7 +131,7 @@ public class ThisStageManager : StageManager {
 
         var current = Mathf.Clamp(floorId, 0, max) + 1;
 
-        ProgressRate = Mathf.Clamp01((float)current/ (float)max);
+        ProgressRate = Mathf.Clamp01((float)current/ max);
         LevelManager.Instance.UpdateProgress(ProgressRate);
     }
 }

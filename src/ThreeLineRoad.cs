@@ -92,7 +92,7 @@ public class ThreeLineRoad : BilliardsRoad {
         var splitNum = 20;
         var targetInfoList = new List<MeshInfo>();
         for(int i = 0; i <= splitNum; i++) {
-            var t = Mathf.Clamp01((float)i/(float)splitNum);
+            var t = Mathf.Clamp01((float)i/splitNum);
             var posOnBezier = DralavelMath.CalcBezierPos(list, t);
             var center = Vector3.Lerp(posOnBezier, prevCenter, 0.5f);
 
