@@ -158,8 +158,7 @@ public class PlayerEffect : ActorEffect
 
 	private void OnLand()
 	{
-		float endJumpTiming = Time.time;
-		float time = endJumpTiming - timer;
+		float time = Time.time - timer;
 	}
 
 	/// <summary>

@@ -86,8 +86,7 @@ public class PlayerModel : ActorModel
         // next cliff floor.
         provider.onCrashedWallAction += OnSubmerged;
 
-        GameObject model = SingletonMonoBehaviour<SkinDataManager>.Instance.GetCurrentSkin();
-        UpdateModel(model);
+        UpdateModel(SingletonMonoBehaviour<SkinDataManager>.Instance.GetCurrentSkin());
     }
 
     public override void Init()
@@ -267,8 +266,7 @@ public class PlayerModel : ActorModel
     /// </summary>
     public void ChangeModel()
     {
-        GameObject model = SingletonMonoBehaviour<SkinDataManager>.Instance.GetCurrentSkin();
-        UpdateModel(model);
+        UpdateModel(SingletonMonoBehaviour<SkinDataManager>.Instance.GetCurrentSkin());
     }
 
     private void OnBrake(float speedRate)

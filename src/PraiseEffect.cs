@@ -30,8 +30,7 @@ public class PraiseEffect : BaseEffect
     public override void PlayEffect<T>(T param)
     {
         // param must be a Vector3; any other T throws InvalidCastException at this cast.
-        Vector3 spoonedPos = (Vector3)(object)param;
-        transform.position = spoonedPos;
+        transform.position = (Vector3)(object)param;
         targetTracker.UpdateIsTrack(true);
 
         // The callback handed to Play stops tracking, hides the text, turns off the billboard and

@@ -58,14 +58,12 @@ public class RailRoad : BaseSide, ITrainRoad
         if (isRight)
         {
             pos.x += myFloor.RoadLength * 0.5f;
-            float endPos = pos.x;
-            distance = Mathf.Abs(endPos - MyWorldPos.x) * 2;
+            distance = Mathf.Abs(pos.x - MyWorldPos.x) * 2;
         }
         else
         {
             pos.x -= myFloor.RoadLength * 0.5f;
-            float endPos = pos.x;
-            distance = Mathf.Abs(endPos - MyWorldPos.x) * 2;
+            distance = Mathf.Abs(pos.x - MyWorldPos.x) * 2;
         }
         SpawnObstacle(SpawnerType.Train, pos, isRight, distance);
     }

@@ -11,8 +11,7 @@ public class RingFragmentEffect : BaseEffect
 	public override void PlayEffect<T> (T param)
 	{
 		ParticleSystem.ShapeModule shape = this.MyEffect.shape;
-		float radius = Mathf.Lerp (1, 4.5f, (float) (object) param / 20f);
-		shape.radius = radius;
+		shape.radius = Mathf.Lerp (1, 4.5f, (float) (object) param / 20f);
 		
 		this.Play ();
 	}

@@ -64,19 +64,19 @@ public class SkinGroup : MonoBehaviour
                 lockSkinList = lockSkinList.OrderBy(a => Guid.NewGuid()).ToList();
             }
 
-            var rateA = (float)i / frashCount;
+            var rate = (float)i / frashCount;
 
-            if (rateA < 0.4f)
+            if (rate < 0.4f)
             {
                 for (int t1 = 0; t1 < 4; t1++)
                     yield return null;
             }
-            else if (rateA < 0.6f)
+            else if (rate < 0.6f)
             {
                 for (int t2 = 0; t2 < 5; t2++)
                     yield return null;
             }
-            else if (rateA < 0.8f)
+            else if (rate < 0.8f)
             {
                 for (int t3 = 0; t3 < 6; t3++)
                     yield return null;
@@ -90,8 +90,7 @@ public class SkinGroup : MonoBehaviour
 
         prevItem.OnCancel();
 
-        var theItem = lockSkinList[frashCount % max];
-        theItem.OnSelect();
+        lockSkinList[frashCount % max].OnSelect();
         var selectItem = lockSkinList[frashCount % max];
 
         if (selectItem.Unlock())

@@ -303,8 +303,7 @@ public class StageCreater : MonoBehaviour
     {
         Transform goalTransform = SingletonMonoBehaviour<ObjectPutter>.Instance.PutObject(SpawnerType.Goal);
         goalTransform.GetComponent<Goal>().Init(this.prevSpawnFloor, new LevelTable.Floor(LineType.None, 0), this.roadLegnth, this.roadWidth, this.currentTable.floorList.Count, totalSpawnFloorCount);
-        Vector3 goalPosition = goalTransform.transform.position;
-        GoalPos = goalPosition.z;
+        GoalPos = goalTransform.transform.position.z;
     }
 
     /// <summary>

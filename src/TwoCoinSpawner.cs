@@ -42,12 +42,10 @@ public class TwoCoinSpawner : CoinSpawner
             {
                 // 最初のコインは特別
                 coin.Activate(this, Coin.Type.Big);
-                var dir = obs.transform.forward;
-                var w = dir.x;
 
                 // The big coin sits 1 unit up and 0.2 to one side, with the side picked by the
                 // sign of forward x; a forward x of exactly zero takes the second side.
-                if (0 < w)
+                if (0 < obs.transform.forward.x)
                 {
                     coin.StartTrack(obs, -direct * (i + 1) + Vector3.up * 1.0f - obs.transform.right * 0.2f);
                 }
