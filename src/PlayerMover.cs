@@ -398,7 +398,7 @@ public class PlayerMover : ActorMover
         }
     }
 
-    public override void UpdateUpdateOperationState(TouchInfo touchInfo, Vector2 normalizedDistanceToDrag, Vector2 normalizedDistanceToPrevTapPos, float touchTime) {
+    public override void UpdateOperationState(TouchInfo touchInfo, Vector2 normalizedDistanceToDrag, Vector2 normalizedDistanceToPrevTapPos, float touchTime) {
         currentTouchInfo = touchInfo;
 
         switch (touchInfo) {

@@ -168,7 +168,7 @@ public class PlayerProvider : ActorProvider
         Vector2 normalizedDistanceToPrevTapPos,
         float touchTime) {
 
-        playerMover.UpdateUpdateOperationState(
+        playerMover.UpdateOperationState(
             touchInfo,
             normalizedDistanceToDrag,
             normalizedDistanceToPrevTapPos,

@@ -25,7 +25,7 @@ namespace Dralavel
 		/// <summary>
 		///     オペレーションの状態を更新します。
 		/// </summary>
-		public virtual void UpdateUpdateOperationState (
+		public virtual void UpdateOperationState (
 			TouchInfo touchInfo,
 			Vector2   normalizedDistanceToDrag,
 			Vector2   normalizedDistanceToPrevTapPos,
