@@ -143,7 +143,7 @@ namespace Dralavel
 
             if (trackingTarget != null)
             {
-                audio.ResistTarget(trackingTarget);
+                audio.RegisterTarget(trackingTarget);
             }
             else
             {
@@ -165,12 +165,12 @@ namespace Dralavel
                 return CreateNewAudio(type);
             }
 
-            var myAddAudios = soundList.Where(n => n.Type == type);
+            var typeAudios = soundList.Where(n => n.Type == type);
 
 
             if (type == SoundType.SE)
             {
-                if (myAddAudios.Count() < maxSEAudioCount)
+                if (typeAudios.Count() < maxSEAudioCount)
                 {
                     return CreateNewAudio(type);
                 }
@@ -178,20 +178,20 @@ namespace Dralavel
 
             if (type == SoundType.BGM)
             {
-                if (myAddAudios.Count() < maxBGMAudioCount)
+                if (typeAudios.Count() < maxBGMAudioCount)
                 {
                     return CreateNewAudio(type);
                 }
             }
 
-            var audio = myAddAudios.FirstOrDefault(n => n.MyAudio.isPlaying == false);
+            var audio = typeAudios.FirstOrDefault(n => n.MyAudio.isPlaying == false);
 
             if (audio != null)
             {
                 return audio;
             }
 
-            return myAddAudios.OrderBy(n => n.MyAudio.time).First();
+            return typeAudios.OrderBy(n => n.MyAudio.time).First();
 
         }
 
@@ -301,7 +301,7 @@ namespace Dralavel
                 MyAudio.rolloffMode = AudioRolloffMode.Custom;
             }
 
-            public void ResistTarget(Transform target)
+            public void RegisterTarget(Transform target)
             {
                 // The TargetTracker is added at most once per source and reused on later plays.
                 if (tracker == null)
