@@ -119,7 +119,7 @@ namespace Dralavel
         {
             // T must be Vector3: the value is boxed and then unboxed, so any other type throws
             // InvalidCastException.
-            var message = (Vector3)(object)param;
+            var worldPos = (Vector3)(object)param;
             UpdateCurrentScore();
 
             var value = SingletonMonoBehaviour<ScoreManager>.Instance.AdditionalScore;
@@ -127,7 +127,7 @@ namespace Dralavel
             // A zero AdditionalScore updates only the total and shows no popup.
             if (value != 0)
             {
-                ShowAddValue(value, message);
+                ShowAddValue(value, worldPos);
             }
         }
 
@@ -141,10 +141,10 @@ namespace Dralavel
             if (value != 0)
             {
                 // T2 must be string, for the same boxing reason as the position.
-                var msgBox = (string)(object)message;
+                var caption = (string)(object)message;
 
                 // A caption "Combo" with a gain of 30 shows as "Combo" above "+30".
-                ShowAddValue(msgBox + "\n+" + value, position);
+                ShowAddValue(caption + "\n+" + value, position);
             }
         }
     }
