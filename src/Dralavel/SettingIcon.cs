@@ -25,7 +25,7 @@ namespace Dralavel
 
         List<ButtonParts> iconList = new List<ButtonParts>();
 
-        List<ButtonParts> iconList2 = new List<ButtonParts>();
+        List<ButtonParts> languageIconList = new List<ButtonParts>();
 
         protected override void Awake()
         {
@@ -37,7 +37,7 @@ namespace Dralavel
             // objects, and it includes the parent itself if the parent carries one; buttons added
             // after Awake are not picked up.
             iconList = iconListParent.GetComponentsInChildren<ButtonParts>().ToList();
-            iconList2 = languageParent.GetComponentsInChildren<ButtonParts>().ToList();
+            languageIconList = languageParent.GetComponentsInChildren<ButtonParts>().ToList();
         }
 
         protected override void OnActivate()
@@ -47,14 +47,14 @@ namespace Dralavel
             isShown = false;
             window.Hide();
 
-            foreach (var list in iconList)
+            foreach (var icon in iconList)
             {
-                list.Hide();
+                icon.Hide();
             }
 
-            foreach (var list in iconList2)
+            foreach (var icon in languageIconList)
             {
-                list.Hide();
+                icon.Hide();
             }
         }
 
@@ -98,10 +98,10 @@ namespace Dralavel
             // The language column uses 120-unit steps, so its buttons sit at 0, -120, -240.
             movementMagnitude = 120;
 
-            for (int i = 0; i < iconList2.Count; i++)
+            for (int i = 0; i < languageIconList.Count; i++)
             {
-                iconList2[i].MovePosition(movementCurve, movedPosition, 0.25f);
-                iconList2[i].Show();
+                languageIconList[i].MovePosition(movementCurve, movedPosition, 0.25f);
+                languageIconList[i].Show();
 
                 movedPosition.y -= movementMagnitude;
             }
@@ -132,10 +132,10 @@ namespace Dralavel
 
             movedPosition = Vector2.zero;
 
-            for (int i = 0; i < iconList2.Count; i++)
+            for (int i = 0; i < languageIconList.Count; i++)
             {
-                iconList2[i].MovePosition(movementCurve, movedPosition, 0.25f);
-                iconList2[i].Hide();
+                languageIconList[i].MovePosition(movementCurve, movedPosition, 0.25f);
+                languageIconList[i].Hide();
             }
 
             // Reverse pop: the window swells to 1.1 over 0.1 s, shrinks to zero over 0.2 s, and
