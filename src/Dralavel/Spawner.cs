@@ -69,22 +69,22 @@ namespace Dralavel
 
         public Transform Spawn(Vector3 pos)
         {
-            var outActorPos = Pop();
+            var item = Pop();
 
             // The position is local to the spawner, since every pooled instance is its child.
-            outActorPos.localPosition = pos;
+            item.localPosition = pos;
 
-            return outActorPos;
+            return item;
         }
 
         public Transform Spawn(Vector3 pos, Vector3 rotation)
         {
-            var bullet = Spawn(pos);
+            var item = Spawn(pos);
 
             // rotation is a set of Euler angles in degrees, also local.
-            bullet.localRotation = Quaternion.Euler(rotation);
+            item.localRotation = Quaternion.Euler(rotation);
 
-            return bullet;
+            return item;
         }
 
         public void Remove(GameObject obj)

@@ -47,16 +47,16 @@ namespace Dralavel.Skin
 
         private void PutItems()
         {
-            var crashTargetItemList = shopTable.skinList.OrderBy(item => item.Order).ToList();
+            var sortedSkinList = shopTable.skinList.OrderBy(item => item.Order).ToList();
 
-            var targetItemCount = crashTargetItemList.Count;
+            var targetItemCount = sortedSkinList.Count;
             for(int i = 0; i < targetItemCount; i++)
             {
                 itemList.Add(itemSapwner.Spawn().GetComponent<SkinItem>());
             }
             for(int i = 0; i < targetItemCount; i++)
             {
-                itemList[i].Initialize(crashTargetItemList[i], shopType);
+                itemList[i].Initialize(sortedSkinList[i], shopType);
             }
         }
 

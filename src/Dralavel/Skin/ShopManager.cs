@@ -47,8 +47,8 @@ namespace Dralavel.Skin
 
         private void SortEventOrder()
         {
-            var cashTargetList = GetComponentsInChildren<Shop>().ToList();
-            var sortList = cashTargetList.OrderBy(n => n.shopType).ToList();
+            var shopList = GetComponentsInChildren<Shop>().ToList();
+            var sortList = shopList.OrderBy(n => n.shopType).ToList();
 
             foreach (var item in sortList)
             {
