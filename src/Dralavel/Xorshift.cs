@@ -46,9 +46,9 @@ namespace Dralavel
             }
 
             uint num = Next();
-            uint x = GetDigit(num, id);
+            uint upperDigits = GetDigit(num, id);
 
-            return (int)(x % (uint)max);
+            return (int)(upperDigits % (uint)max);
         }
 
         /// <summary>
