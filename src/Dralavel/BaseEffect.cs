@@ -120,11 +120,11 @@ namespace Dralavel
 		/// <param name="newColor">新しい色</param>
 		public void UpdateColor (Color newColor)
 		{
-			var mmgC = new ParticleSystem.MinMaxGradient ();
-			mmgC.mode = ParticleSystemGradientMode.Color;
-			mmgC.color = newColor;
+			var gradient = new ParticleSystem.MinMaxGradient ();
+			gradient.mode = ParticleSystemGradientMode.Color;
+			gradient.color = newColor;
 			var main = this.MyEffect.main;
-			main.startColor = mmgC;
+			main.startColor = gradient;
 		}
 	}
 }

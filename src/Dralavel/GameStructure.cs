@@ -77,9 +77,9 @@ namespace Dralavel {
 		}
 		void Init() {
 			// set transform of structure
-			GameObject tempGo = GameObject.Find("GameStructure");
-			if(tempGo != null) {
-				gameStructure = tempGo.transform;
+			GameObject structureObject = GameObject.Find("GameStructure");
+			if(structureObject != null) {
+				gameStructure = structureObject.transform;
 			}
 			Transform parent = MyGameStructure;
 			Managers.SetParent(parent);

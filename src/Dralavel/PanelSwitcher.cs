@@ -88,14 +88,14 @@ namespace Dralavel
 
         bool HasPanel(PanelType key)
         {
-            var hasTrue = panelDict.ContainsKey(key);
+            var hasPanel = panelDict.ContainsKey(key);
 
-            if(!hasTrue)
+            if(!hasPanel)
             {
                 Debug.LogError("error. panel switcher hasn't " + key + " panel.");
             }
 
-            return hasTrue;
+            return hasPanel;
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Dralavel
             };
 
             playerProvider = ((ThisGameManager)SingletonMonoBehaviour<GameManager>.Instance).Player;
-            playerProvider.onDeactivateAction += (oldObset, prob) =>
+            playerProvider.onDeactivateAction += (obstacle, speedRate) =>
             {
                 StartCoroutine(LateAction());
                 isApproach = false;
