@@ -80,8 +80,7 @@ namespace Dralavel
 
 		public static Vector3 GetParabolaPos(float v0, float deg, float x, Vector3 forward)
 		{
-			Vector3 gravity = Physics.gravity;
-			float g = Mathf.Abs(gravity.y) - 0.1f;
+			float g = Mathf.Abs(Physics.gravity.y) - 0.1f;
 			float y = Mathf.Tan(Deg2Rad(deg)) * x - g * Pow(x, 2) / (Pow(v0, 2) * (1 + Mathf.Cos(Deg2Rad(2 * deg))));
 
 			return (forward * x) + (Vector3.up * y);

@@ -12,8 +12,7 @@ namespace Dralavel
 
         public void UpdateFillAmount(float maxValue, float nowValue)
         {
-            float nextAmount = nowValue / maxValue;
-            image.fillAmount = nextAmount;
+            image.fillAmount = nowValue / maxValue;
         }
     }
 }

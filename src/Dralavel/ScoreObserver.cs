@@ -66,9 +66,7 @@ namespace Dralavel
 
         private void UpdateCurrentScore()
         {
-            var currentScore = SingletonMonoBehaviour<ScoreManager>.Instance.CurrentScore.ToString();
-
-            scoreText.UpdateText(currentScore);
+            scoreText.UpdateText(SingletonMonoBehaviour<ScoreManager>.Instance.CurrentScore.ToString());
         }
 
         /// <summary>

@@ -77,8 +77,7 @@ namespace Dralavel
 
         public static Vector2 GetTouchViewportPosition(Camera targetCamera)
         {
-            var worldPos = GetTouchWorldPosition(targetCamera);
-            return targetCamera.WorldToViewportPoint(worldPos);
+            return targetCamera.WorldToViewportPoint(GetTouchWorldPosition(targetCamera));
         }
 
         /// <summary>
