@@ -46,9 +46,9 @@ namespace Dralavel
             ChangeColor(textMesh.color, idealColor, duration, onFinish);
         }
 
-        public void ChangeColor(Color startPos, Color idealColor, float duration, System.Action onFinish = null)
+        public void ChangeColor(Color _startColor, Color idealColor, float duration, System.Action onFinish = null)
         {
-            ChangeColor(startPos);
+            ChangeColor(_startColor);
             ChangeColor(colorCurve, idealColor, duration, onFinish);
         }
 

@@ -113,13 +113,13 @@ namespace Dralavel.Skin
 
         private bool HasShop(ShopType sType)
         {
-            var value = shopDict.ContainsKey(sType);
+            var hasShop = shopDict.ContainsKey(sType);
 
-            if(value == false)
+            if(hasShop == false)
             {
                 Debug.LogError("error. shop switcher hasn't " + sType + " shop.");
             }
-            return value;
+            return hasShop;
         }
 
         public void OnSelectItem(SkinItem selectedItem)
