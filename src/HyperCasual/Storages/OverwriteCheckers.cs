@@ -5,7 +5,7 @@ namespace HyperCasual.Storages
     {
         static double EPSILON = 1e-8;
         
-        static float EPSILONf = (float)1e-8;
+        static float EPSILONf = 1e-8f;
 
 
         public static OverwriteChecker<int> IntGreater = new WithFuncOverwriteChcker<int>((a, b) => a < b);
