@@ -70,7 +70,7 @@ namespace HyperCasual.User
 
         public void GetSkin(string skinId)
         {
-            GetItem("skin", skinId, 1);
+            GetItem(InGameItemTypes.Skin, skinId, 1);
         }
 
         public void GetVirtualCoin(int coin)
@@ -79,7 +79,7 @@ namespace HyperCasual.User
         }
         public void GetVirtualCoin(string coinType, int coin)
         {
-            GetItem("virtualcoin", coinType, coin);
+            GetItem(InGameItemTypes.VirtualCoin, coinType, coin);
         }
 
         public void ConsumeVirtualCoin(int coin)
