@@ -53,27 +53,27 @@ namespace HyperCasual
                         // as 0): "9f2" against "9b3" compares 9 with 9, then "f" with "b", and
                         // returns a positive value; "3" against "2f1" compares 3 with 2.
                         Regex reg = new Regex(@"(?<n1>[0-9]*)(?<s>[a-z]*)(?<n2>[0-9]*)");
-                        var l1 = reg.Match(l);
-                        var l2 = reg.Match(s);
+                        var lMatch = reg.Match(l);
+                        var sMatch = reg.Match(s);
 
-                        int.TryParse(l1.Groups["n1"].Value, out lVal);
-                        int.TryParse(l2.Groups["n1"].Value, out sVal);
+                        int.TryParse(lMatch.Groups["n1"].Value, out lVal);
+                        int.TryParse(sMatch.Groups["n1"].Value, out sVal);
 
                         if (lVal != sVal)
                         {
                             return lVal.CompareTo(sVal);
                         }
 
-                        l = l1.Groups["s"].Value;
-                        s = l2.Groups["s"].Value;
+                        l = lMatch.Groups["s"].Value;
+                        s = sMatch.Groups["s"].Value;
 
                         if (l != s)
                         {
                             return l.CompareTo(s);
                         }
 
-                        int.TryParse(l1.Groups["n2"].Value, out lVal);
-                        int.TryParse(l2.Groups["n2"].Value, out sVal);
+                        int.TryParse(lMatch.Groups["n2"].Value, out lVal);
+                        int.TryParse(sMatch.Groups["n2"].Value, out sVal);
 
                         if (lVal != sVal)
                         {
