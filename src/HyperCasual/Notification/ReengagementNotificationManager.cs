@@ -414,9 +414,9 @@ namespace HyperCasual.Notification
 				for (var count = 0; count < notification.RepeatCount; count++) {
 					notificationId++;
 					int id = IdOffset + notificationId;
-					DateTime interval = notification.Schedule.AddSeconds (notification.RepeatInterval.TotalSeconds * count);
+					DateTime scheduledAt = notification.Schedule.AddSeconds (notification.RepeatInterval.TotalSeconds * count);
 
-					Manager.Instance.ScheduleNotification (interval, notification.Title, notification.Body, id, null, null, notification.Badge);
+					Manager.Instance.ScheduleNotification (scheduledAt, notification.Title, notification.Body, id, null, null, notification.Badge);
 				}
 			}
 
