@@ -94,8 +94,7 @@ namespace HyperCasual.Storages
 
         public void Save<T>(T obj)
         {
-            var key = typeof(T).FullName;
-            Save(key, obj);
+            Save(typeof(T).FullName, obj);
         }
 
         public void Save(string key, object obj)

@@ -175,8 +175,7 @@ namespace HyperCasual.User
         {
             if (selector == null)
             {
-                var obj = Instantiate(skinSelectorPrefab);
-                selector = obj.GetComponent<UI.SkinSelector>();
+                selector = Instantiate(skinSelectorPrefab).GetComponent<UI.SkinSelector>();
             }
             return selector;
         }

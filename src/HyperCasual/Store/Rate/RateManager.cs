@@ -140,8 +140,7 @@ namespace HyperCasual.Store.Rate
         {
             if (dialog == null)
             {
-                var uo = Instantiate(rateDialogPrefab);
-                dialog = uo.GetComponent<RateDialog>();
+                dialog = Instantiate(rateDialogPrefab).GetComponent<RateDialog>();
             }
 
             return dialog;

@@ -102,8 +102,7 @@ namespace HyperCasual.User.UI
             // Create
             foreach (var group in skinGroups)
             {
-                var groupObject = Instantiate(skinGroupItemprefab);
-                var groupItem = groupObject.GetComponent<SkinGroupItem>();
+                var groupItem = Instantiate(skinGroupItemprefab).GetComponent<SkinGroupItem>();
                 groupItem.SetSkinGroup(group);
                 groupItem.transform.SetParent(skinGroupsContent, false);
                 skinGroupItems.Add(groupItem);
@@ -133,8 +132,7 @@ namespace HyperCasual.User.UI
             Skin selectedSkin = null;
             foreach (var skin in group.Skins)
             {
-                var item = Instantiate(skinItemPrefab);
-                var skinItem = item.GetComponent<SkinItem>();
+                var skinItem = Instantiate(skinItemPrefab).GetComponent<SkinItem>();
                 skinItem.SetSkin(skin);
                 skinItem.transform.SetParent(skinsContent, false);
                 skinItems.Add(skinItem);
@@ -151,8 +149,7 @@ namespace HyperCasual.User.UI
                 // selected, index 2 / 4 gives 0.5, so a horizontal list scrolls to its middle.
                 float normalPosition = (float)index / (group.Skins.Count -1);
 
-                Vector2 v2NormalPos = scroll.horizontal ? new Vector2(normalPosition, 0) : new Vector2(0, 1 - normalPosition);
-                scroll.normalizedPosition = v2NormalPos;
+                scroll.normalizedPosition = scroll.horizontal ? new Vector2(normalPosition, 0) : new Vector2(0, 1 - normalPosition);
             }
 
             // Gauge
