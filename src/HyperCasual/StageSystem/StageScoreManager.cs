@@ -191,9 +191,8 @@ namespace HyperCasual.StageSystem {
 			store.SetMultiKeysScope(() => { store.Set(key, scoreSet); });
 			metaDataStore.SetMultiKeysScope(() => { LastPlayStageID = stageId; });
 
-			var totalGamePlayCount = 0;
 			if (CoorperateWithUserDataManager) {
-				totalGamePlayCount = UserDataManager.Instance.IncrementGamePlayCount();
+				UserDataManager.Instance.IncrementGamePlayCount();
 			}
 		}
 
@@ -255,9 +254,8 @@ namespace HyperCasual.StageSystem {
 				}
 			});
 
-			var totalGamePlayCount = 0;
 			if (this.CoorperateWithUserDataManager) {
-				totalGamePlayCount = UserDataManager.Instance.IncrementGamePlayCount();
+				UserDataManager.Instance.IncrementGamePlayCount();
 				// The shared user counters are bumped only when the manager cooperates with
 				// UserDataManager.
 				UserDataManager.Instance.IncrementContinueCount(continueCount);

@@ -113,7 +113,7 @@ namespace HyperCasual.User
             foreach (var unlocked in completed)
             {
                 unlocked.Unlock();
-                string key = unlocked.GetKey(true);
+                unlocked.GetKey(true);
             }
 
             // The event fires and the data is saved on every call, even when nothing was
