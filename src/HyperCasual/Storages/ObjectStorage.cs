@@ -76,11 +76,11 @@ namespace HyperCasual.Storages
         {
             if (!isInitDir)
             {
-                var d = Path.Combine(DataPath, dir);
+                var dirPath = Path.Combine(DataPath, dir);
                 
-                if (!Directory.Exists(d))
+                if (!Directory.Exists(dirPath))
                 {
-                    Directory.CreateDirectory(d);
+                    Directory.CreateDirectory(dirPath);
                 }
 
                 isInitDir = true;
@@ -206,13 +206,13 @@ namespace HyperCasual.Storages
 
         public bool RemoveAll()
         {
-            var p = Path.Combine(DataPath, Dir);
+            var dirPath = Path.Combine(DataPath, Dir);
 
-            if (Directory.Exists(p))
+            if (Directory.Exists(dirPath))
             {
-                Debug.Log("Remove all object in " + p);
-                Directory.Delete(p,true);
-                Directory.CreateDirectory(p);
+                Debug.Log("Remove all object in " + dirPath);
+                Directory.Delete(dirPath,true);
+                Directory.CreateDirectory(dirPath);
                 return true;
             }
             return false;
