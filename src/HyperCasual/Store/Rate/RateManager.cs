@@ -57,7 +57,7 @@ namespace HyperCasual.Store.Rate
         public int RateScore => data.RateScore;
 
 
-        public new void Init()
+        public void Init()
         {
             if (!IsInitialized)
             {
