@@ -78,9 +78,9 @@ namespace UTNotifications
         {
             if (aIndex < 0 || aIndex >= m_List.Count)
                 return null;
-            JSONNode tmp = m_List[aIndex];
+            JSONNode removed = m_List[aIndex];
             m_List.RemoveAt(aIndex);
-            return tmp;
+            return removed;
         }
 
         /// <summary>
@@ -100,30 +100,30 @@ namespace UTNotifications
 
         public override string ToString()
         {
-            string tmp = "[ ";
+            string text = "[ ";
             foreach (JSONNode N in m_List)
             {
                 // "[ " is 2 characters, so a separator is added only after the first element.
-                if (tmp.Length > 2)
-                    tmp += ", ";
-                tmp += N.ToString();
+                if (text.Length > 2)
+                    text += ", ";
+                text += N.ToString();
             }
-            return tmp + " ]";
+            return text + " ]";
         }
 
         public override string ToString(string aPrefix)
         {
-            string tmp = "[ ";
+            string text = "[ ";
             foreach (JSONNode N in m_List)
             {
                 // Each element goes on its own line, indented 3 spaces past aPrefix. With an empty
                 // prefix, [1, 2] prints as "[ \n   1, \n   2\n]".
-                if (tmp.Length > 3)
-                    tmp += ", ";
-                tmp += "\n" + aPrefix + "   ";
-                tmp += N.ToString(aPrefix + "   ");
+                if (text.Length > 3)
+                    text += ", ";
+                text += "\n" + aPrefix + "   ";
+                text += N.ToString(aPrefix + "   ");
             }
-            return tmp + "\n" + aPrefix + "]";
+            return text + "\n" + aPrefix + "]";
         }
 
         public override void Serialize(System.IO.BinaryWriter aWriter)
@@ -220,9 +220,9 @@ namespace UTNotifications
         {
             if (!m_Dict.ContainsKey(aKey))
                 return null;
-            JSONNode tmp = m_Dict[aKey];
+            JSONNode removed = m_Dict[aKey];
             m_Dict.Remove(aKey);
-            return tmp;
+            return removed;
         }
 
         public override JSONNode Remove(int aIndex)
@@ -261,27 +261,27 @@ namespace UTNotifications
         {
             // Starts at length 1, so no separator goes before the first pair. Keys pass through
             // JSONNode.Escape.
-            string tmp = "{";
+            string text = "{";
             foreach (KeyValuePair<string, JSONNode> N in m_Dict)
             {
-                if (tmp.Length > 2)
-                    tmp += ", ";
-                tmp += "\"" + JSONNode.Escape(N.Key) + "\":" + N.Value.ToString();
+                if (text.Length > 2)
+                    text += ", ";
+                text += "\"" + JSONNode.Escape(N.Key) + "\":" + N.Value.ToString();
             }
-            return tmp + "}";
+            return text + "}";
         }
 
         public override string ToString(string aPrefix)
         {
-            string tmp = "{ ";
+            string text = "{ ";
             foreach (KeyValuePair<string, JSONNode> N in m_Dict)
             {
-                if (tmp.Length > 3)
-                    tmp += ", ";
-                tmp += "\n" + aPrefix + "   ";
-                tmp += "\"" + JSONNode.Escape(N.Key) + "\" : " + N.Value.ToString(aPrefix + "   ");
+                if (text.Length > 3)
+                    text += ", ";
+                text += "\n" + aPrefix + "   ";
+                text += "\"" + JSONNode.Escape(N.Key) + "\" : " + N.Value.ToString(aPrefix + "   ");
             }
-            return tmp + "\n" + aPrefix + "}";
+            return text + "\n" + aPrefix + "}";
         }
 
         public override void Serialize(System.IO.BinaryWriter aWriter)
