@@ -15,8 +15,7 @@ namespace RectEx
         public static Rect[] Column(this Rect rect, int count, float space = SPACE)
         {
             rect = rect.Invert();
-            var rects = rect.Row(count, space);
-            return rects.Select(MiscellaniousExtensions.Invert).ToArray();
+            return rect.Row(count, space).Select(MiscellaniousExtensions.Invert).ToArray();
         }
 
         public static Rect[] Column(this Rect rect, float[] weights, float space = SPACE)
@@ -27,8 +26,7 @@ namespace RectEx
         public static Rect[] Column(this Rect rect, float[] weights, float[] widthes, float space = SPACE)
         {
             rect = rect.Invert();
-            var rects = rect.Row(weights, widthes, space);
-            return rects.Select(MiscellaniousExtensions.Invert).ToArray();
+            return rect.Row(weights, widthes, space).Select(MiscellaniousExtensions.Invert).ToArray();
         }
     }
 }
