@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 
 public class GameTransfer : Transfer, IPointerDownHandler
 {
-    #region ITapHandler implementation
+    #region IPointerDownHandler implementation
 	public void OnPointerDown(PointerEventData data) {
 		OnDown();
 	}

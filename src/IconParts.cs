@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 
 public class IconParts : ImageParts, IPointerClickHandler {
 	[SerializeField] private bool vibrateOnTap = true;
-	#region ITapHandler implementation
+	#region IPointerClickHandler implementation
 	public void OnPointerClick(PointerEventData data) {
 		OnClick();
 	}
